@@ -1,0 +1,10 @@
+namespace AssemblyCSharp
+{
+    /// <summary>
+    /// Holds no members.
+    /// </summary>
+    public class TopUI
+    {
+
+    }
+}

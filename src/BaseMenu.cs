@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty MonoBehaviour singleton typed on MyPageController.
+/// </summary>
+public class BaseMenu : SimpleSingleton<MyPageController>
+{
+    private void Start()
+    {
+    }
+}
