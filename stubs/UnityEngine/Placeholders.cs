@@ -1,0 +1,247 @@
+// Stand-in for what Unity's scene and prefab files hold: they are not written here. Every serialized
+// field that a scene or prefab would fill and that is null gets a blank placeholder, and
+// Instantiate copies objects the way the engine's serializer does.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+
+namespace UnityEngine
+{
+	[AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
+	[AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
+	[AttributeUsage(AttributeTargets.Field)] public sealed class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
+	[AttributeUsage(AttributeTargets.Field)] public sealed class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
+	[AttributeUsage(AttributeTargets.Field)] public sealed class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
+	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)] public sealed class RequireComponent : Attribute { public RequireComponent(Type type) { } }
+	[AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
+	[AttributeUsage(AttributeTargets.Class)] public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }
+
+	static class Serialized
+	{
+		static readonly Dictionary<Type, FieldInfo[]> cache = new Dictionary<Type, FieldInfo[]>();
+
+		/// <summary>The fields the engine serializes: public or [SerializeField], not static, readonly or [NonSerialized].</summary>
+		internal static FieldInfo[] Fields(Type type)
+		{
+			FieldInfo[] fields;
+			if (cache.TryGetValue(type, out fields)) return fields;
+			var list = new List<FieldInfo>();
+			for (Type t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(object); t = t.BaseType)
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					if (f.IsInitOnly || f.IsNotSerialized || f.IsLiteral) continue;
+					if (!f.IsPublic && !f.IsDefined(typeof(SerializeField), true)) continue;
+					if (Kind(f.FieldType)) list.Add(f);
+				}
+			return cache[type] = list.ToArray();
+		}
+
+		static bool Kind(Type t)
+		{
+			if (t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t)) return true;
+			if (t.IsArray) return t.GetArrayRank() == 1 && Kind(t.GetElementType());
+			if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return Kind(t.GetGenericArguments()[0]);
+			if (typeof(Delegate).IsAssignableFrom(t) || t.IsInterface || t.IsAbstract || t.IsGenericType) return false;
+			return t.IsSerializable;
+		}
+
+		internal static bool IsSerializableClass(Type t)
+		{
+			return t.IsClass && t != typeof(string) && !t.IsArray && !typeof(Object).IsAssignableFrom(t) && Kind(t) && !t.IsGenericType;
+		}
+	}
+
+	public static class Placeholders
+	{
+		static readonly Dictionary<string, Object> shared = new Dictionary<string, Object>();
+		static bool sharing;
+
+		internal static void NewScene() { shared.Clear(); }
+
+		internal static void FillScene(IEnumerable<GameObject> built)
+		{
+			sharing = true;
+			try { foreach (GameObject go in built) foreach (Component c in go.components.ToArray()) Fill(c); }
+			finally { sharing = false; }
+		}
+
+		static bool IsPrefabName(string name) { return name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0; }
+
+		/// <summary>A blank object of that name, under the parent; a prefab is an asset outside the scene.</summary>
+		internal static GameObject MakeObject(string name, GameObject parent, bool asset)
+		{
+			var go = new GameObject(name) { isPlaceholder = true };
+			if (asset) { go.isAsset = true; EngineLoop.RemoveRoot(go); }
+			else if (parent != null) go.transform.SetParent(parent.transform, false);
+			return go;
+		}
+
+		internal static Transform Child(GameObject parent, string name)
+		{
+			var go = new GameObject(name) { isPlaceholder = true, isAsset = parent.isAsset };
+			EngineLoop.RemoveRoot(go);
+			go.transform.parentTransform = parent.transform;
+			parent.transform.children.Add(go.transform);
+			return go.transform;
+		}
+
+		/// <summary>Blank art and assets of the asked type (textures, clips, fonts, atlases, prefabs).</summary>
+		public static Object Asset(Type type, string name)
+		{
+			if (type == typeof(GameObject) || type == typeof(Object)) return MakeObject(name, null, true);
+			if (typeof(Component).IsAssignableFrom(type))
+				return type.IsAbstract ? null : MakeObject(name, null, true).AddComponent(type);
+			if (type.IsAbstract) return null;
+			var asset = (Object)Activator.CreateInstance(type, true);
+			asset.name = name;
+			return asset;
+		}
+
+		/// <summary>Fills the null serialized fields of a component that a scene or prefab would have set.</summary>
+		public static void Fill(Component c)
+		{
+			if (c is Transform) return;
+			FillObject(c, c.GetType(), c.gameObject, 0);
+		}
+
+		static void FillObject(object target, Type type, GameObject owner, int depth)
+		{
+			foreach (FieldInfo f in Serialized.Fields(type))
+			{
+				if (f.GetValue(target) != null) continue;
+				object value = Make(f.FieldType, f.Name, owner, depth);
+				if (value != null) f.SetValue(target, value);
+			}
+		}
+
+		static object Make(Type type, string fieldName, GameObject owner, int depth)
+		{
+			if (type == typeof(string)) return string.Empty;
+			if (type.IsArray) return Array.CreateInstance(type.GetElementType(), 0);
+			if (type.IsGenericType) return Activator.CreateInstance(type);
+			if (Serialized.IsSerializableClass(type))
+			{
+				if (depth > 4 || type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) == null) return null;
+				object inner = Activator.CreateInstance(type, true);
+				FillObject(inner, type, owner, depth + 1);
+				return inner;
+			}
+			if (!typeof(Object).IsAssignableFrom(type)) return null;
+			bool isObject = type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type);
+			if (!isObject) return Asset(type, fieldName);
+			if (type.IsAbstract) return null;
+			string key = type.FullName + "/" + fieldName.ToLowerInvariant();
+			Object found;
+			if (sharing && shared.TryGetValue(key, out found) && found) return found;
+			bool asset = owner.isAsset || IsPrefabName(fieldName) || IsAssetType(type);
+			GameObject go = MakeObject(fieldName, owner, asset);
+			Object made = go;
+			if (type == typeof(Transform)) made = go.transform;
+			else if (type != typeof(GameObject)) made = go.AddComponent(type);
+			if (sharing) shared[key] = made;
+			return made;
+		}
+
+		/// <summary>Components that stand for art kept in prefabs (atlases, fonts) rather than scene objects.</summary>
+		static bool IsAssetType(Type type) { return type.Name == "UIAtlas" || type.Name == "UIFont"; }
+	}
+
+	static class Cloner
+	{
+		internal static Object Instantiate(Object original)
+		{
+			var go = original as GameObject;
+			var comp = original as Component;
+			if (go == null && comp == null)
+			{
+				if (ReferenceEquals(original, null)) throw new ArgumentException("The Object you want to instantiate is null.");
+				var copy = (Object)Activator.CreateInstance(original.GetType(), true);
+				CopyFields(original, copy, new Dictionary<Object, Object>());
+				copy.name = original.name + "(Clone)";
+				return copy;
+			}
+			GameObject source = go ?? comp.gameObject;
+			var map = new Dictionary<Object, Object>();
+			EngineLoop.SuspendAwake(true);
+			GameObject clone;
+			try
+			{
+				clone = CloneTree(source, null, map);
+				foreach (var pair in map.ToArray())
+					if (pair.Key is Component && !(pair.Key is Transform)) CopyFields(pair.Key, pair.Value, map);
+			}
+			finally { EngineLoop.SuspendAwake(false); }
+			clone.name = source.name + "(Clone)";
+			clone.transform.localPosition = source.transform.position;
+			clone.transform.localRotation = source.transform.rotation;
+			if (clone.activeInHierarchy) EngineLoop.Activate(clone);
+			return go != null ? (Object)clone : map[comp];
+		}
+
+		static GameObject CloneTree(GameObject source, Transform parent, Dictionary<Object, Object> map)
+		{
+			var clone = new GameObject(source.name)
+			{
+				isPlaceholder = source.isPlaceholder,
+				activeFlag = source.activeFlag,
+				layer = source.layer,
+				tag = source.tag,
+			};
+			map[source] = clone;
+			map[source.transform] = clone.transform;
+			if (parent != null) clone.transform.SetParent(parent, false);
+			clone.transform.localPosition = source.transform.localPosition;
+			clone.transform.localRotation = source.transform.localRotation;
+			clone.transform.localScale = source.transform.localScale;
+			foreach (Component c in source.components)
+			{
+				if (c is Transform || c.destroyed) continue;
+				var copy = (Component)Activator.CreateInstance(c.GetType(), true);
+				copy.Attach(clone);
+				clone.components.Add(copy);
+				var b = c as Behaviour;
+				if (b != null) ((Behaviour)copy).enabledFlag = b.enabled;
+				map[c] = copy;
+				EngineLoop.ComponentAdded(copy);
+			}
+			foreach (Transform child in source.transform.children.ToArray())
+				if (!child.destroyed) CloneTree(child.gameObject, clone.transform, map);
+			return clone;
+		}
+
+		static void CopyFields(object from, object to, Dictionary<Object, Object> map)
+		{
+			foreach (FieldInfo f in Serialized.Fields(from.GetType()))
+				f.SetValue(to, CloneValue(f.GetValue(from), map, 0));
+		}
+
+		static object CloneValue(object value, Dictionary<Object, Object> map, int depth)
+		{
+			if (value == null) return null;
+			var obj = value as Object;
+			if (obj != null) { Object mapped; return map.TryGetValue(obj, out mapped) ? mapped : obj; }
+			Type t = value.GetType();
+			if (t.IsValueType || value is string) return value;
+			var array = value as Array;
+			if (array != null)
+			{
+				Array copy = Array.CreateInstance(t.GetElementType(), array.Length);
+				for (int i = 0; i < array.Length; i++) copy.SetValue(CloneValue(array.GetValue(i), map, depth), i);
+				return copy;
+			}
+			var list = value as IList;
+			if (list != null && t.IsGenericType)
+			{
+				var copy = (IList)Activator.CreateInstance(t);
+				foreach (object item in list) copy.Add(CloneValue(item, map, depth));
+				return copy;
+			}
+			if (depth > 6 || !Serialized.IsSerializableClass(t)) return value;
+			object inner = Activator.CreateInstance(t, true);
+			foreach (FieldInfo f in Serialized.Fields(t)) f.SetValue(inner, CloneValue(f.GetValue(value), map, depth + 1));
+			return inner;
+		}
+	}
+}
