@@ -90,7 +90,15 @@ namespace UnityEngine
 		public Material sharedMaterial { get { return material; } set { material = value; } }
 		public Material[] sharedMaterials { get { return material == null ? new Material[0] : new[] { material }; } }
 		public int sortingOrder { get; set; }
+		public int sortingLayerID { get; set; }
 		public string sortingLayerName { get; set; }
+	}
+
+	/// <summary>The engine's old particle system: its energy range only, nothing is drawn.</summary>
+	public class ParticleEmitter : Component
+	{
+		public float minEnergy { get; set; }
+		public float maxEnergy { get; set; }
 	}
 
 	public class AudioSource : Behaviour

@@ -146,10 +146,12 @@ namespace UnityEngine
 			c.Attach(this);
 			components.Add(c);
 			if (isPlaceholder) Placeholders.Fill(c);
+			if (isPlaceholder && Placeholders.StartsDisabled(componentType)) ((Behaviour)c).enabledFlag = false;
 			EngineLoop.ComponentAdded(c);
 			return c;
 		}
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
+		public Component AddComponent(string className) { return AddComponent(EngineLoop.FindType(className)); }
 
 		public Component GetComponent(Type type)
 		{
@@ -388,7 +390,9 @@ namespace UnityEngine
 			}
 			catch (TargetInvocationException e)
 			{
-				Debug.LogException(e.InnerException);
+				Exception inner = e;
+				while (inner is TargetInvocationException && inner.InnerException != null) inner = inner.InnerException;
+				Debug.LogException(inner);
 				return null;
 			}
 		}

@@ -144,6 +144,13 @@ namespace UnityEngine
 			return made;
 		}
 
+		/// <summary>A scene keeps its tweens switched off until the code plays them.</summary>
+		internal static bool StartsDisabled(Type type)
+		{
+			for (Type t = type; t != null; t = t.BaseType) if (t.Name == "UITweener") return true;
+			return false;
+		}
+
 		/// <summary>Components that stand for art kept in prefabs (atlases, fonts) rather than scene objects.</summary>
 		static bool IsAssetType(Type type) { return type.Name == "UIAtlas" || type.Name == "UIFont"; }
 	}

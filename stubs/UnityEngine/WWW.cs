@@ -152,8 +152,9 @@ namespace UnityEngine
 			responseHeaders = new Dictionary<string, string>();
 		}
 
-		public static string EscapeURL(string s) { return Uri.EscapeDataString(s ?? string.Empty).Replace("%20", "+"); }
-		public static string UnEscapeURL(string s) { return Uri.UnescapeDataString((s ?? string.Empty).Replace("+", " ")); }
+		public static string EscapeURL(string s) { return EscapeURL(s, Encoding.UTF8); }
+		public static string EscapeURL(string s, Encoding e) { return System.Web.HttpUtility.UrlEncode(s ?? string.Empty, e); }
+		public static string UnEscapeURL(string s) { return System.Web.HttpUtility.UrlDecode(s ?? string.Empty, Encoding.UTF8); }
 
 		public void Dispose() { }
 	}
