@@ -142,6 +142,8 @@ namespace UnityEngine
 				Debug.LogError("AddComponent: cannot add abstract " + componentType.Name + " to " + name);
 				return null;
 			}
+			foreach (RequireComponent required in componentType.GetCustomAttributes(typeof(RequireComponent), true))
+				if (!components.Any(x => !x.destroyed && required.m_Type0.IsInstanceOfType(x))) AddComponent(required.m_Type0);
 			var c = (Component)Activator.CreateInstance(componentType, true);
 			c.Attach(this);
 			components.Add(c);

@@ -69,4 +69,15 @@ public class SingletonTests : LoopTest
 		Assert.Equal("http://nativesp.gamesite.example/", LannoVelConstants.GameServerUrl);
 	}
 
+	[Fact]
+	public void AMadeInstanceLastsOnlyUntilTheNextSceneUnlessItIsKept()
+	{
+		EngineLoop.RegisterScene("Empty");
+		NxWWW made = NxMonoSingleton<NxWWW>.instance;
+		Assert.Equal("Temp Instance of NxWWW", made.name);
+
+		EngineLoop.LoadScene("Empty");
+		Assert.True(made == null);
+		Assert.NotSame(made, NxMonoSingleton<NxWWW>.instance);
+	}
 }
