@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System;
 using System.Collections.Generic;
-using YKUtil;
 
 /// <summary>
 /// <para>ゲームを行うボード中で、ゲーム要素の配置情報を扱う為のクラスです。</para>
@@ -2566,7 +2565,7 @@ public partial class Board : SimpleSingleton<Board>
 		}
 
 		//花火演出中のハニー等が削除モジュールに残っているかパス
-		if (this.HanabiTamaCount.Count > 0 || this.BombExplosionCount > 0) 
+		if (HanabiTamaCount.Count > 0 || this.BombExplosionCount > 0) 
 		{
 			return;
 		}

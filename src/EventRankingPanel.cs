@@ -1,4 +1,3 @@
-using SolriZo.Constants;
 using Prime31;
 using System.Collections.Generic;
 using UnityEngine;

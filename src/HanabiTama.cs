@@ -33,7 +33,7 @@ public class HanabiTama : MonoBehaviour {
 
 	private float frame = 0.0f;
 	private bool large = false;
-	private Hanabi.ItemHanabi type = Hanabi.ItemHanabi.HANABI_1;
+	private Hanabi.ItemHanabi type = Hanabi.ItemHanabi.Line;
 	private int phase = 0;
 	private float animTime = 0.0f;
 	private int animIndex = 0;

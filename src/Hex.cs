@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-using Hanabi;
 
 /// <summary>
 /// A board tile. It can be picked only while it is not marked for destroy, is ready for selection
@@ -395,5 +394,5 @@ public class Hex : MonoBehaviour
 	}
 	public int scoreToGive;
 	protected float ScoreTimeOffset;
-    public Hanabi.ItemHanabi hanabiType = Hanabi.ItemHanabi.NONE;
+    public Hanabi.ItemHanabi hanabiType = Hanabi.ItemHanabi.None;
 }

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using Hanabi;
 
 public class HexBackground : MonoBehaviour
 {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-using Hanabi;
 
 /// <summary>
 /// Clears the two diagonal lines through this tile across every column, plus the tile itself.

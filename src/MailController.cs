@@ -1,14 +1,3 @@
-using SolriZo.Constants;
-using SolriZo.Entity;
-using SolriZo.Entity.ArtSpirit;
-using SolriZo.Entity.Event;
-using SolriZo.Entity.Item;
-using SolriZo.Entity.Notice;
-using SolriZo.Entity.Quest;
-using SolriZo.Entity.Rank;
-using SolriZo.Entity.Ranking;
-using SolriZo.Entity.Server;
-using SolriZo.Entity.Support;
 using Prime31;
 using System;
 using System.Collections;

@@ -17,8 +17,8 @@ public class MenuButton : MonoBehaviour
 	/// </summary>
 	void OnApplicationPause(bool flag)
 	{
-		if(SimpleSingleton<PhaseManager>.GetInstance.stateMachine.GetState() !=Phase.E_Phase.TimeUp 
-           && SimpleSingleton<PhaseManager>.GetInstance.stateMachine.GetState() != Phase.E_Phase.Result
+		if(SimpleSingleton<PhaseManager>.GetInstance.stateMachine.GetState() !=(int)PhaseManager.Phases.TimerOver 
+           && SimpleSingleton<PhaseManager>.GetInstance.stateMachine.GetState() != (int)PhaseManager.Phases.Result
            && flag)
 		{
 			// ButtonClicked also requires the timer to have started, so pausing before play does

@@ -3,7 +3,7 @@ using UnityEngine;
 public static class PrefabController {
 // プレハブにする親のオブジェクトと、
 // プレハブのオブジェクトを渡す。
-	public static void SetParent(GameObject prefabObject, GameObject parentObject) {
+	public static void SetParent(this GameObject prefabObject, GameObject parentObject) {
 	// 各成分を記録。
 			var position = prefabObject.transform.localPosition;
 			// Recorded before reparenting so the child keeps its local values rather than having

@@ -209,7 +209,7 @@ public class ScoreManager : SimpleSingleton<ScoreManager> {
 	void UpdateBonusText() {
 		if( TELDAZAUser.SelectQuest != null ) {
 			BaseQuest quest = TELDAZAUser.SelectQuest;
-			if( quest.bonus_target_1 != BaseQuest.QuestTargetType.Nothing ) {
+			if( quest.bonus_target_1 != BaseQuest.QuestTargetType.None ) {
 				SimpleSingleton<UIManager>.GetInstance.OmakeLabel.text = quest.GetBonusTargetInfomationAll();
 				int count = Math.Min(
 					TELDAZAUser.SelectQuest.bonus_target_1_count,

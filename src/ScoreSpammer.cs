@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using System;
 
-using Hanabi;
 
 /// <summary>
 /// A countdown tile. Each validation ticks the count down and pays SpamScore. At zero it pulls its

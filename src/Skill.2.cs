@@ -72,7 +72,7 @@ public class Skill : MonoBehaviour {
 
         Hex hex = SimpleSingleton<Board>.GetInstance.HexBoard[column][line].GetComponent<Hex>();
         // Only clickable hexes change color; other zone types stay as they are.
-        if (hex.Type != HexZone.ZoneType.Clickable)
+        if (hex.Type != Board.ItemTypes.Normal)
         {
             return;
         }

@@ -170,9 +170,9 @@ public class ColorDestroy
         Hex hex = SimpleSingleton<Board>.GetInstance.HexBoard[index_column][index_line].GetComponent<Hex>();
         // Tiles whose element is invalid are never collected. Passing invalid as the element
         // selects normal tiles of every colour.
-        if (hex.Type == Board.ItemTypes.Normal && hex.Element != Board.ItemElements.invalid)
+        if (hex.Type == Board.ItemTypes.Normal && hex.Element != Board.ItemElements.None)
         {
-          if (hex.Element == element || element == Board.ItemElements.invalid)
+          if (hex.Element == element || element == Board.ItemElements.None)
           {
 			hexlist.Add(hex);
           }
@@ -226,7 +226,7 @@ public class FieldChange
     Board.ItemElements back;
     SimpleSingleton<CharacterSkillManager>.GetInstance.GetSideChara( element, out front, out back );
     // Stops when neither side element is valid, since there would be nothing to recolour to.
-    if (front == Board.ItemElements.invalid && back == Board.ItemElements.invalid)
+    if (front == Board.ItemElements.None && back == Board.ItemElements.None)
     {
       return;
     }
@@ -265,11 +265,11 @@ public class FieldChange
     // each; when one is invalid, every tile goes to the other.
     for (int i = 0; i < change_list.Count; ++i)
     {
-      if (front == Board.ItemElements.invalid)
+      if (front == Board.ItemElements.None)
       {
         change_list[i].element = back;
       }
-      else if (back == Board.ItemElements.invalid)
+      else if (back == Board.ItemElements.None)
       {
         change_list[i].element = front;
       }

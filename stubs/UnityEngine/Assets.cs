@@ -170,41 +170,45 @@ namespace UnityEngine
 		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { done = true }; }
 	}
 
-	/// <summary>A downloaded bundle: what the asset server sent, with blank assets for names it lists.</summary>
+	/// <summary>
+	/// A downloaded bundle. The asset-server stand-in sends a bundle as text, a line per asset:
+	/// "name, tab, type" for blank art of that engine type, or "name, tab, TextAsset, tab, text".
+	/// </summary>
 	public class AssetBundle : Object
 	{
-		internal readonly Dictionary<string, TextAsset> texts = new Dictionary<string, TextAsset>();
 		readonly Dictionary<string, Object> assets = new Dictionary<string, Object>();
 
-		/// <summary>A bundle file from the asset-server stand-in is text: "name\ttext" lines, each a text asset.</summary>
 		internal static AssetBundle FromBytes(string url, byte[] data)
 		{
 			var bundle = new AssetBundle { name = url.Substring(url.LastIndexOf('/') + 1) };
 			foreach (string line in System.Text.Encoding.UTF8.GetString(data).Split('\n'))
 			{
-				int tab = line.IndexOf('\t');
-				if (tab <= 0) continue;
-				string text = line.Substring(tab + 1).Replace("\\n", "\n");
-				bundle.texts[line.Substring(0, tab)] = new TextAsset { name = line.Substring(0, tab), content = text, data = System.Text.Encoding.UTF8.GetBytes(text) };
+				string[] parts = line.TrimEnd('\r').Split(new[] { '\t' }, 3);
+				if (parts.Length < 2) continue;
+				Type type = EngineLoop.FindType(parts[1]);
+				if (type == null || !typeof(Object).IsAssignableFrom(type)) continue;
+				if (type == typeof(TextAsset))
+				{
+					string text = parts.Length > 2 ? parts[2].Replace("\\n", "\n") : string.Empty;
+					bundle.assets[parts[0]] = new TextAsset { name = parts[0], content = text, data = System.Text.Encoding.UTF8.GetBytes(text) };
+				}
+				else bundle.assets[parts[0]] = Placeholders.Asset(type, parts[0]);
 			}
 			return bundle;
 		}
 
-		public Object mainAsset { get { return LoadAll().FirstOrDefault(); } }
-		public bool Contains(string name) { return texts.ContainsKey(name); }
+		public Object mainAsset { get { return assets.Values.FirstOrDefault(); } }
+		public bool Contains(string name) { return assets.ContainsKey(name); }
 		public Object Load(string name) { return Load(name, typeof(Object)); }
 		public Object Load(string name, Type type)
 		{
-			TextAsset text;
-			if (texts.TryGetValue(name, out text) && type.IsInstanceOfType(text)) return text;
-			if (type == typeof(TextAsset)) return null;
-			string key = type.FullName + ":" + name;
 			Object asset;
-			if (!assets.TryGetValue(key, out asset)) assets[key] = asset = Placeholders.Asset(type == typeof(Object) ? typeof(GameObject) : type, name);
-			return asset;
+			if (!assets.TryGetValue(name, out asset)) return null;
+			if (type.IsInstanceOfType(asset)) return asset;
+			var go = asset as GameObject;
+			return go != null && typeof(Component).IsAssignableFrom(type) ? go.GetComponent(type) : null;
 		}
-		public T LoadAsset<T>(string name) where T : Object { return Load(name, typeof(T)) as T; }
-		public Object[] LoadAll() { return texts.Values.Cast<Object>().ToArray(); }
+		public Object[] LoadAll() { return assets.Values.ToArray(); }
 		public void Unload(bool unloadAllLoadedObjects) { destroyed = true; }
 	}
 

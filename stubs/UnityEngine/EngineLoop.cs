@@ -136,16 +136,20 @@ namespace UnityEngine
 				foreach (GameObject go in root.transform.SelfAndDescendants()) yield return go;
 		}
 
+		static readonly Dictionary<string, Type> typesByName = new Dictionary<string, Type>();
+
+		/// <summary>A type by its name or full name, in any loaded assembly.</summary>
 		internal static Type FindType(string name)
 		{
+			Type found;
+			if (typesByName.TryGetValue(name, out found)) return found;
 			foreach (var asm in AppDomain.CurrentDomain.GetAssemblies())
 			{
-				Type t;
-				try { t = asm.GetTypes().FirstOrDefault(x => x.Name == name || x.FullName == name); }
+				try { found = asm.GetTypes().FirstOrDefault(x => x.FullName == name || x.Name == name); }
 				catch (System.Reflection.ReflectionTypeLoadException) { continue; }
-				if (t != null) return t;
+				if (found != null) break;
 			}
-			return null;
+			return typesByName[name] = found;
 		}
 
 		internal static void ComponentAdded(Component c)
