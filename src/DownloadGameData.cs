@@ -35,7 +35,7 @@ public static class DownloadGameData
 		JsonData versions = null;
 		yield return MonoSingleton<TELDAZAUser>.instance.StartCoroutine(TELDAZAUser.CallAPIRoutine(SolriZoerverKJ.DataDownload, (json) =>
 		{
-			versions = JsonMapper.ToObject(json)["entry"];
+			versions = JsonMapper.ToObject(json.TrimEnd('\0'))["entry"];
 		}, true));
 		if (versions == null || !versions.IsObject)
 		{
@@ -109,7 +109,7 @@ public static class DownloadGameData
 	/// </summary>
 	static string entryRows(string json)
 	{
-		JsonData data = JsonMapper.ToObject(json);
+		JsonData data = JsonMapper.ToObject(json.TrimEnd('\0'));
 		if (!data.IsObject || !((IDictionary)data).Contains("entry") || data["entry"] == null || !data["entry"].IsArray)
 		{
 			return "[]";

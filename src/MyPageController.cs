@@ -511,7 +511,7 @@ public class MyPageController : SimpleSingleton<MyPageController>
 		}
 		else if(buttonState == ButtonState.Tutorial)
 		{
-			CommonMenuObj = TutorialDetail.CreateDialog(TutorialDetail.PageIndex.Home).gameObject;
+			CommonMenuObj = TutorialDetail.CreateDialog(TutorialDetail.PageIndex.Home, true).gameObject;
 			PrefabController.SetParent(CommonMenuObj, DialogParent);
 
 		}

@@ -24,8 +24,8 @@ public class OnlineConstants : LannoVelConstants
         // GooglePlayの公開鍵
         GooglePublicKey = "YOUR_GOOGLE_PLAY_PUBLIC_KEY";
 		// 暗号化に使用するキー
-		encryptionKey = "YOUR_ENCRYPTION_KEY";
-		ivS = "YOUR_ENCRYPTION_IV";
+		encryptionKey = "StandInRJ256KeyForThisBuild-0001";
+		ivS = "StandInRJ256IVForThisBuild--0001";
 		// iTunes
 		iTunesURL = "https://itunes.apple.com/jp/app/YOUR_APP_NAME/idYOUR_APP_ID?ls=1&mt=8";
         // Google

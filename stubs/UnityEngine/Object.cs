@@ -159,7 +159,11 @@ namespace UnityEngine
 		{
 			foreach (Component c in components)
 				if (!c.destroyed && type.IsInstanceOfType(c)) return c;
-			if (isPlaceholder && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract) return AddComponent(type);
+			if (isPlaceholder && typeof(Component).IsAssignableFrom(type))
+			{
+				Type concrete = Placeholders.Concrete(type);
+				if (concrete != null) return AddComponent(concrete);
+			}
 			return null;
 		}
 		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
@@ -381,7 +385,7 @@ namespace UnityEngine
 			return true;
 		}
 
-		internal static object Call(object target, MethodInfo m, object[] args)
+		public static object Call(object target, MethodInfo m, object[] args)
 		{
 			try
 			{

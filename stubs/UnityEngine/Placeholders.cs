@@ -74,6 +74,13 @@ namespace UnityEngine
 
 		static bool IsPrefabName(string name) { return name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0; }
 
+		/// <summary>A scene keeps its dialogs and pop-ups switched off until the code opens them.</summary>
+		static bool IsHiddenName(string name)
+		{
+			return name.EndsWith("dialog", StringComparison.OrdinalIgnoreCase) || name.EndsWith("popup", StringComparison.OrdinalIgnoreCase)
+				|| name.EndsWith("window", StringComparison.OrdinalIgnoreCase);
+		}
+
 		/// <summary>A blank object of that name, under the parent; a prefab is an asset outside the scene.</summary>
 		internal static GameObject MakeObject(string name, GameObject parent, bool asset)
 		{
@@ -115,7 +122,8 @@ namespace UnityEngine
 		{
 			foreach (FieldInfo f in Serialized.Fields(type))
 			{
-				if (f.GetValue(target) != null) continue;
+				// A field hidden from the inspector is not set in the scene: the code sets it.
+				if (f.GetValue(target) != null || f.IsDefined(typeof(HideInInspector), true)) continue;
 				object value = Make(f.FieldType, f.Name, owner, depth);
 				if (value != null) f.SetValue(target, value);
 			}
@@ -136,17 +144,68 @@ namespace UnityEngine
 			if (!typeof(Object).IsAssignableFrom(type)) return null;
 			bool isObject = type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type);
 			if (!isObject) return Asset(type, fieldName);
-			if (type.IsAbstract) return null;
-			string key = type.FullName + "/" + fieldName.ToLowerInvariant();
+			type = Concrete(type);
+			if (type == null) return null;
+			bool own = type.Assembly.GetName().Name == "Assembly-CSharp";
+			if (own)
+			{
+				// The project's own components are a scene's controllers: a field finds the one the
+				// object sits under, or the scene's one, before a new one is made.
+				for (Transform t = owner.transform; t != null; t = t.parentTransform)
+				{
+					Component above = t.gameObject.components.FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c));
+					if (above != null) return above;
+				}
+				Object inScene = sharing ? null : Object.FindObjectOfType(type);
+				if (inScene != null) return inScene;
+			}
+			string key = own ? type.FullName : type.FullName + "/" + fieldName.ToLowerInvariant();
 			Object found;
-			if (sharing && shared.TryGetValue(key, out found) && found) return found;
+			if (sharing && shared.TryGetValue(key, out found) && found)
+			{
+				MoveUnder(found, owner);
+				return found;
+			}
+			if (Depth(owner) > MaxDepth) return null;
 			bool asset = owner.isAsset || IsPrefabName(fieldName) || IsAssetType(type);
 			GameObject go = MakeObject(fieldName, owner, asset);
+			if (!asset && IsHiddenName(fieldName)) go.SetActive(false);
 			Object made = go;
 			if (type == typeof(Transform)) made = go.transform;
 			else if (type != typeof(GameObject)) made = go.AddComponent(type);
 			if (sharing) shared[key] = made;
 			return made;
+		}
+
+		/// <summary>An object two owners refer to sits under the closest object they both sit under.</summary>
+		static void MoveUnder(Object shared, GameObject owner)
+		{
+			GameObject go = shared as GameObject ?? ((Component)shared).gameObject;
+			Transform parent = go.transform.parentTransform;
+			if (parent == null || go.isAsset) return;
+			for (Transform t = parent; t != null; t = t.parentTransform)
+				if (owner.transform.IsChildOf(t))
+				{
+					if (t != parent) go.transform.SetParent(t, false);
+					return;
+				}
+		}
+
+		const int MaxDepth = 12;
+
+		static int Depth(GameObject go)
+		{
+			int depth = 0;
+			for (Transform t = go.transform; t != null; t = t.parentTransform) depth++;
+			return depth;
+		}
+
+		/// <summary>The type itself, or for an abstract one its first concrete subclass (the scene's object has some kind).</summary>
+		internal static Type Concrete(Type type)
+		{
+			if (!type.IsAbstract) return type;
+			return type.Assembly.GetTypes().Where(t => type.IsAssignableFrom(t) && !t.IsAbstract && !t.IsGenericTypeDefinition)
+				.OrderBy(t => t.MetadataToken).FirstOrDefault();
 		}
 
 		/// <summary>A scene keeps its tweens switched off until the code plays them.</summary>

@@ -61,6 +61,11 @@ namespace UnityEngine
 		public void SetParent(Transform newParent, bool worldPositionStays)
 		{
 			if (newParent == parentTransform) return;
+			if (newParent != null && newParent.IsChildOf(this))
+			{
+				Debug.LogError("Cannot parent " + name + " under its own child " + newParent.name);
+				return;
+			}
 			Vector3 pos = position;
 			Quaternion rot = rotation;
 			Vector3 scl = lossyScale;

@@ -89,8 +89,11 @@ namespace UnityEngine
 			{
 				var response = e.Response as HttpWebResponse;
 				if (response == null) { error = e.Message; return; }
-				using (response) Read(response);
-				error = (int)response.StatusCode + " " + response.StatusDescription;
+				using (response)
+				{
+					error = (int)response.StatusCode + " " + response.StatusDescription;
+					Read(response);
+				}
 			}
 			catch (Exception e) when (e is UriFormatException || e is NotSupportedException)
 			{

@@ -17,11 +17,11 @@ public class JSONObject
 
 	JSONObject() { }
 
-	/// <summary>The tree of the JSON text; text that is not JSON gives a NULL object.</summary>
+	/// <summary>The tree of the JSON text, up to the zero bytes a decrypted text ends with; text that is not JSON gives a NULL object.</summary>
 	public JSONObject(string json)
 	{
 		JsonData data;
-		try { data = JsonMapper.ToObject(json ?? string.Empty); }
+		try { data = JsonMapper.ToObject((json ?? string.Empty).TrimEnd('\0', ' ', '\r', '\n', '\t')); }
 		catch (JsonException) { return; }
 		Read(this, data);
 	}

@@ -9,11 +9,12 @@ namespace Prime31
 {
 	public static class JsonExtensions
 	{
-		/// <summary>The object the JSON text holds, or null when it is not a JSON object.</summary>
+		/// <summary>The object the JSON text holds, or null when it is not a JSON object. What follows the
+		/// value (such as the zero bytes a decrypted text ends with) is not read.</summary>
 		public static Dictionary<string, object> dictionaryFromJson(this string json)
 		{
 			if (string.IsNullOrEmpty(json)) return null;
-			try { return FromJsonData(JsonMapper.ToObject(json)) as Dictionary<string, object>; }
+			try { return FromJsonData(JsonMapper.ToObject(json.TrimEnd('\0', ' ', '\r', '\n', '\t'))) as Dictionary<string, object>; }
 			catch (JsonException) { return null; }
 		}
 

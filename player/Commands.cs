@@ -1,0 +1,148 @@
+// Part of the start: the typed commands (wait, tap, call, type, drag, screen, quit) and the
+// `screen` printout, which stands in for the renderer.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+
+namespace Player
+{
+	public class Commands
+	{
+		readonly TextWriter output;
+
+		public Commands(TextWriter output) { this.output = output; }
+
+		/// <summary>Runs one command line; false after quit.</summary>
+		public bool Run(string line)
+		{
+			line = line.Trim();
+			if (line.Length == 0 || line.StartsWith("#")) return true;
+			string[] parts = line.Split(new[] { ' ' }, 2);
+			string rest = parts.Length > 1 ? parts[1].Trim() : string.Empty;
+			output.WriteLine("> " + line);
+			switch (parts[0])
+			{
+				case "wait": EngineLoop.Run(float.Parse(rest, CultureInfo.InvariantCulture)); break;
+				case "tap": Tap(rest); break;
+				case "call": Call(rest); break;
+				case "type": Type(rest); break;
+				case "drag": Drag(rest.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries)); break;
+				case "screen": Screen(); break;
+				case "quit": return false;
+				default: output.WriteLine("unknown command: " + parts[0]); break;
+			}
+			output.Flush();
+			return true;
+		}
+
+		/// <summary>The active object of that name, the latest made when there are several.</summary>
+		public static GameObject Find(string name)
+		{
+			return AllActive().Where(go => go.name == name).LastOrDefault();
+		}
+
+		static IEnumerable<GameObject> AllActive()
+		{
+			foreach (GameObject root in EngineLoop.Roots.ToArray())
+				foreach (GameObject go in Tree(root))
+					yield return go;
+		}
+
+		static IEnumerable<GameObject> Tree(GameObject go)
+		{
+			if (!go.activeInHierarchy) yield break;
+			yield return go;
+			foreach (Transform child in go.transform)
+				foreach (GameObject d in Tree(child.gameObject)) yield return d;
+		}
+
+		void Step() { EngineLoop.Step(); }
+
+		void Tap(string name)
+		{
+			GameObject target = Find(name);
+			if (target == null) { output.WriteLine("no active object named " + name); return; }
+			target.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+			Step();
+		}
+
+		void Call(string rest)
+		{
+			string[] parts = rest.Split(new[] { ' ' }, 2);
+			int dot = parts[0].LastIndexOf('.');
+			if (dot < 0) { output.WriteLine("call Type.Method [arg]"); return; }
+			string typeName = parts[0].Substring(0, dot), methodName = parts[0].Substring(dot + 1);
+			Type type = typeof(MyPageController).Assembly.GetType(typeName) ?? typeof(UIWidget).Assembly.GetType(typeName);
+			if (type == null) { output.WriteLine("no type " + typeName); return; }
+			int argCount = parts.Length > 1 ? 1 : 0;
+			MethodInfo method = Messages.Find(type, methodName, argCount);
+			if (method == null) { output.WriteLine("no method " + parts[0] + " taking " + argCount); return; }
+			object target = null;
+			if (!method.IsStatic)
+			{
+				target = AllActive().SelectMany(go => go.GetComponents(type)).LastOrDefault();
+				if (target == null) { output.WriteLine("no active " + typeName); return; }
+			}
+			object[] args = argCount == 0 ? null : new[] { Convert.ChangeType(parts[1], method.GetParameters()[0].ParameterType, CultureInfo.InvariantCulture) };
+			Messages.Call(target, method, args);
+			Step();
+		}
+
+		void Type(string rest)
+		{
+			string[] parts = rest.Split(new[] { ' ' }, 2);
+			GameObject target = Find(parts[0]);
+			UIInput input = target == null ? null : target.GetComponent<UIInput>() ?? target.GetComponentInChildren<UIInput>();
+			if (input == null) { output.WriteLine("no active input named " + parts[0]); return; }
+			input.value = parts.Length > 1 ? parts[1] : string.Empty;
+			input.Submit();
+			Step();
+		}
+
+		/// <summary>Press on the first object, move through the others, release on the last.</summary>
+		void Drag(string[] names)
+		{
+			var points = new List<Vector3>();
+			foreach (string name in names)
+			{
+				GameObject go = Find(name);
+				if (go == null) { output.WriteLine("no active object named " + name); return; }
+				points.Add(Camera.main.WorldToScreenPoint(go.transform.position));
+			}
+			foreach (Vector3 p in points)
+			{
+				Input.SetPointer(p, true);
+				Step();
+			}
+			Input.SetPointer(points[points.Count - 1], false);
+			Step();
+		}
+
+		/// <summary>The active objects as a tree, with each label's text, sprite's name, texture and input.</summary>
+		public void Screen()
+		{
+			foreach (GameObject root in EngineLoop.Roots.ToArray()) Print(root, 0);
+			foreach (string line in GUI.Drawn) output.WriteLine("[gui] " + line);
+		}
+
+		void Print(GameObject go, int depth)
+		{
+			if (!go.activeInHierarchy) return;
+			string details = string.Empty;
+			foreach (Component c in go.GetComponents<Component>())
+			{
+				if (c is UILabel) details += " text=\"" + ((UILabel)c).text.Replace("\n", "\\n") + "\"";
+				else if (c is UISprite && ((UISprite)c).spriteName != string.Empty) details += " sprite=" + ((UISprite)c).spriteName;
+				else if (c is UITexture && ((UITexture)c).mainTexture != null) details += " texture=" + ((UITexture)c).mainTexture.name;
+				else if (c is UIInput) details += " value=\"" + ((UIInput)c).value + "\"";
+				else if (c is UIProgressBar) details += " value=" + ((UIProgressBar)c).value.ToString("0.##", CultureInfo.InvariantCulture);
+			}
+			output.WriteLine(new string(' ', depth * 2) + go.name + details);
+			foreach (Transform child in go.transform) Print(child.gameObject, depth + 1);
+		}
+	}
+}

@@ -1,0 +1,12 @@
+// Part of the server stand-in: the list of the areas whose endpoints it answers.
+namespace GameServer
+{
+	public partial class Server
+	{
+		void AddRoutes()
+		{
+			AddLoginRoutes();
+			AddMyPageRoutes();
+		}
+	}
+}

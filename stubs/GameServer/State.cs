@@ -1,0 +1,143 @@
+// Part of the server stand-in: the state it keeps per player (account, profile, owned cards,
+// decks, items, mail…), seeded from the small JSON files in data/, with the sign-in tickets and
+// sessions that lead to an account.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using LitJson;
+
+namespace GameServer
+{
+	public class Account
+	{
+		public int UserId;
+		public string Password;
+		public string Nickname;
+		/// <summary>The player's own data by name, each seeded from data/account/NAME.json: "user" (the
+		/// profile game/load.php sends), "cards", "decks", "characters", "shop_items", "mail"…</summary>
+		public readonly Dictionary<string, JsonData> Data = new Dictionary<string, JsonData>();
+		public JsonData Profile { get { return Data["user"]; } }
+		public JsonData this[string name] { get { return Data[name]; } }
+	}
+
+	public class State
+	{
+		readonly string dataDirectory;
+		readonly Dictionary<int, Account> accounts = new Dictionary<int, Account>();
+		readonly Dictionary<string, int> tickets = new Dictionary<string, int>();
+		readonly Dictionary<string, int> sessions = new Dictionary<string, int>();
+		readonly Random random = new Random(7);
+		int nextUserId = 100001;
+
+		/// <summary>When set, every game-server call answers it (code 100 with its title and message).</summary>
+		public JsonData Maintenance;
+
+		/// <summary>The server's day, for the daily login bonus; a test may move it.</summary>
+		public DateTime Today = DateTime.Today;
+
+		/// <summary>Where the accounts are kept between starts: the file GAMESERVER_STATE_FILE names
+		/// (default GameServerState.json in the temp folder), as a real server keeps its players.</summary>
+		public static string StateFile
+		{
+			get
+			{
+				string path = Environment.GetEnvironmentVariable("GAMESERVER_STATE_FILE");
+				return string.IsNullOrEmpty(path) ? Path.Combine(Path.GetTempPath(), "GameServerState.json") : path;
+			}
+		}
+
+		public State(string dataDirectory)
+		{
+			this.dataDirectory = dataDirectory;
+			if (!File.Exists(StateFile)) return;
+			JsonData saved = JsonMapper.ToObject(File.ReadAllText(StateFile));
+			nextUserId = (int)saved["next_user_id"];
+			foreach (JsonData a in saved["accounts"])
+			{
+				var account = new Account { UserId = (int)a["user_id"], Password = (string)a["password"], Nickname = (string)a["nickname"] };
+				foreach (string name in a["data"].Keys) account.Data[name] = a["data"][name];
+				accounts[account.UserId] = account;
+			}
+		}
+
+		/// <summary>Writes the accounts to the state file.</summary>
+		public void Save()
+		{
+			var saved = new JsonData();
+			saved["next_user_id"] = nextUserId;
+			saved["accounts"] = new JsonData();
+			saved["accounts"].SetJsonType(JsonType.Array);
+			foreach (Account account in accounts.Values)
+			{
+				var a = new JsonData();
+				a["user_id"] = account.UserId;
+				a["password"] = account.Password;
+				a["nickname"] = account.Nickname;
+				a["data"] = new JsonData();
+				a["data"].SetJsonType(JsonType.Object);
+				foreach (var pair in account.Data) a["data"][pair.Key] = pair.Value;
+				saved["accounts"].Add(a);
+			}
+			File.WriteAllText(StateFile, saved.ToJson());
+		}
+
+		/// <summary>A seed file of data/, parsed.</summary>
+		public JsonData Seed(string name)
+		{
+			return JsonMapper.ToObject(File.ReadAllText(Path.Combine(dataDirectory, name + ".json")));
+		}
+
+		public string DataFile(string relative) { return Path.Combine(dataDirectory, relative); }
+
+		public string NewToken()
+		{
+			var bytes = new byte[16];
+			random.NextBytes(bytes);
+			return BitConverter.ToString(bytes).Replace("-", string.Empty).ToLowerInvariant();
+		}
+
+		public Account Create(string nickname)
+		{
+			var account = new Account { UserId = nextUserId++, Password = NewToken(), Nickname = nickname };
+			foreach (string file in Directory.GetFiles(Path.Combine(dataDirectory, "account"), "*.json"))
+				account.Data[Path.GetFileNameWithoutExtension(file)] = JsonMapper.ToObject(File.ReadAllText(file));
+			accounts[account.UserId] = account;
+			return account;
+		}
+
+		public Account Find(int userId)
+		{
+			Account account;
+			return accounts.TryGetValue(userId, out account) ? account : null;
+		}
+
+		public void Remove(Account account) { accounts.Remove(account.UserId); }
+
+		public string IssueTicket(Account account)
+		{
+			string ticket = NewToken();
+			tickets[ticket] = account.UserId;
+			return ticket;
+		}
+
+		public Account ByTicket(string ticket)
+		{
+			int userId;
+			return ticket != null && tickets.TryGetValue(ticket, out userId) ? Find(userId) : null;
+		}
+
+		public string OpenSession(Account account)
+		{
+			string session = NewToken();
+			sessions[session] = account.UserId;
+			return session;
+		}
+
+		public Account BySession(string session)
+		{
+			int userId;
+			return session != null && sessions.TryGetValue(session, out userId) ? Find(userId) : null;
+		}
+	}
+}

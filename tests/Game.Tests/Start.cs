@@ -1,0 +1,71 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using LitJson;
+using Xunit;
+
+/// <summary>
+/// One player's device and server: runs the start (Player.exe) in its own process, as a person
+/// pipes commands into it, with this player's PlayerPrefs file and server state file, so a second
+/// run is the same device starting again.
+/// </summary>
+public sealed class Start : IDisposable
+{
+	readonly string folder = Path.Combine(Path.GetTempPath(), "game-start-" + Guid.NewGuid().ToString("N"));
+
+	public Start() { Directory.CreateDirectory(folder); }
+
+	public string Prefs { get { return Path.Combine(folder, "prefs.txt"); } }
+	public string ServerStateFile { get { return Path.Combine(folder, "server.json"); } }
+
+	/// <summary>Runs the commands (one a line) from a fresh process, and gives back all it printed.</summary>
+	public string Run(string commands)
+	{
+		string exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Player.exe");
+		var info = new ProcessStartInfo("mono", "--debug \"" + exe + "\"")
+		{
+			RedirectStandardInput = true,
+			RedirectStandardOutput = true,
+			RedirectStandardError = true,
+			UseShellExecute = false,
+		};
+		info.EnvironmentVariables["PLAYERPREFS_FILE"] = Prefs;
+		info.EnvironmentVariables["GAMESERVER_STATE_FILE"] = ServerStateFile;
+		using (Process process = Process.Start(info))
+		{
+			var error = process.StandardError.ReadToEndAsync();
+			process.StandardInput.Write(commands.Replace("\r", string.Empty) + "\nquit\n");
+			process.StandardInput.Close();
+			string output = process.StandardOutput.ReadToEnd();
+			Assert.True(process.WaitForExit(120000), "the start did not end");
+			return output + error.Result;
+		}
+	}
+
+	/// <summary>The one account the server keeps for this player.</summary>
+	public JsonData Account
+	{
+		get { return JsonMapper.ToObject(File.ReadAllText(ServerStateFile))["accounts"][0]; }
+	}
+
+	public void Dispose() { Directory.Delete(folder, true); }
+
+	/// <summary>The commands of a first start that signs up with the nickname and reaches my page.</summary>
+	public static string SignUp(string nickname)
+	{
+		return string.Join("\n", "wait 1", "call TitlePanel.TapToStart", "wait 0.5", "tap AgreeButton", "wait 0.5",
+			"call TitlePanel.FirstTime", "wait 0.5", "type TextInput " + nickname, "call InputDialog.OKClicked", "wait 0.5",
+			"call HYConfirmDialog.ConfirmClicked", "wait 6");
+	}
+
+	/// <summary>What the nth screen command (from 0) printed.</summary>
+	public static string Screen(string output, int n)
+	{
+		string[] parts = output.Split(new[] { "\n> screen\n" }, StringSplitOptions.None);
+		Assert.True(parts.Length > n + 1, "fewer than " + (n + 1) + " screens printed");
+		string rest = parts[n + 1];
+		int next = rest.IndexOf("\n> ", StringComparison.Ordinal);
+		return next < 0 ? rest : rest.Substring(0, next);
+	}
+}
