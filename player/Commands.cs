@@ -70,24 +70,36 @@ namespace Player
 			Step();
 		}
 
+		/// <summary>A method of the latest active object of the type (or a static one), with the text
+		/// argument converted to its parameter; parameters left out take their defaults.</summary>
 		void Call(string rest)
 		{
 			string[] parts = rest.Split(new[] { ' ' }, 2);
 			int dot = parts[0].LastIndexOf('.');
 			if (dot < 0) { output.WriteLine("call Type.Method [arg]"); return; }
 			string typeName = parts[0].Substring(0, dot), methodName = parts[0].Substring(dot + 1);
-			Type type = typeof(MyPageController).Assembly.GetType(typeName) ?? typeof(UIWidget).Assembly.GetType(typeName);
+			System.Type type = typeof(MyPageController).Assembly.GetType(typeName) ?? typeof(UIWidget).Assembly.GetType(typeName);
 			if (type == null) { output.WriteLine("no type " + typeName); return; }
-			int argCount = parts.Length > 1 ? 1 : 0;
-			MethodInfo method = Messages.Find(type, methodName, argCount);
-			if (method == null) { output.WriteLine("no method " + parts[0] + " taking " + argCount); return; }
+			int given = parts.Length > 1 ? 1 : 0;
+			MethodInfo method = null;
+			for (System.Type t = type; t != null && method == null; t = t.BaseType)
+				method = t.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+					.FirstOrDefault(m => m.Name == methodName && m.GetParameters().Length >= given && m.GetParameters().Count(p => !p.IsOptional) <= given);
+			if (method == null) { output.WriteLine("no method " + parts[0] + " taking " + given + " argument(s)"); return; }
 			object target = null;
 			if (!method.IsStatic)
 			{
 				target = AllActive().SelectMany(go => go.GetComponents(type)).LastOrDefault();
 				if (target == null) { output.WriteLine("no active " + typeName); return; }
 			}
-			object[] args = argCount == 0 ? null : new[] { Convert.ChangeType(parts[1], method.GetParameters()[0].ParameterType, CultureInfo.InvariantCulture) };
+			ParameterInfo[] parameters = method.GetParameters();
+			var args = new object[parameters.Length];
+			for (int i = 0; i < parameters.Length; i++)
+			{
+				if (i >= given) { args[i] = parameters[i].DefaultValue; continue; }
+				System.Type p = parameters[i].ParameterType;
+				args[i] = p.IsEnum ? System.Enum.Parse(p, parts[1]) : Convert.ChangeType(parts[1], p, CultureInfo.InvariantCulture);
+			}
 			Messages.Call(target, method, args);
 			Step();
 		}

@@ -39,10 +39,13 @@ namespace Player
 			Server = new GameServer.Server(data, () => LannoVelConstants.encryptionKey, () => LannoVelConstants.ivS);
 			Server.Start();
 			WebRequest.DefaultWebProxy = Server.Proxy;
-			EngineLoop.SceneLoaded += name => Debug.Log("[scene] " + name);
+			EngineLoop.SceneLoaded -= PrintScene;
+			EngineLoop.SceneLoaded += PrintScene;
 			Scenes.Register();
 			EngineLoop.LoadScene("Title");
 		}
+
+		static void PrintScene(string name) { Debug.Log("[scene] " + name); }
 
 		public static void Stop()
 		{
@@ -71,6 +74,18 @@ namespace Player
 			EngineLoop.RegisterScene("Main", Root(typeof(PhaseManager)), camera);
 			EngineLoop.RegisterScene("GachaMovie", Root(typeof(GachaMovieController)), camera);
 			EngineLoop.RegisterScene("Maintenance", Root(typeof(Maintenance)), camera);
+
+			// The prefabs whose root script the code does not ask for by GetComponent: it runs itself.
+			Placeholders.RegisterPrefab("MyPageController.StageSelectPrefab", typeof(StageSelectController), typeof(StageDataInitializer));
+			Placeholders.RegisterPrefab("MyPageController.CharaPrefab", typeof(MypageCharaController));
+			Placeholders.RegisterPrefab("MyPageController.GachaPrefab", typeof(GachaController));
+			Placeholders.RegisterPrefab("MyPageController.ShopPrefab", typeof(MypageShopController));
+			Placeholders.RegisterPrefab("MyPageController.OptionMenuPrefab", typeof(OtherMenu2Controller));
+			Placeholders.RegisterPrefab("MyPageController.MailDialogPrefab", typeof(MailController));
+			Placeholders.RegisterPrefab("MyPageController.InformationPrefab", typeof(InformationController));
+			Placeholders.RegisterPrefab("MyPageController.NewsDetailsPrefab", typeof(NewsDetails));
+			Placeholders.RegisterPrefab("MyPageController.LoginBonusPrefab", typeof(LoginBonusInitialize));
+			Placeholders.RegisterPrefab("MyPageController.RankingPrefab", typeof(RankingPanel));
 		}
 	}
 }

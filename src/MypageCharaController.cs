@@ -16,7 +16,7 @@ public class MypageCharaController : SimpleSingleton<MypageCharaController>
 		//チュートリアル
 		if(TutorialDetail.IsFirstTutorial(TutorialDetail.PageIndex.Room))
 		{
-			TutorialDetail.CreateDialog(TutorialDetail.PageIndex.Room);
+			TutorialDetail.CreateDialog(TutorialDetail.PageIndex.Room, true);
 		}
 	}
 	public void LessonButtonClicked()
@@ -35,7 +35,7 @@ public class MypageCharaController : SimpleSingleton<MypageCharaController>
 
 	void HowToButtonClicked()
 	{
-		TutorialDetail.CreateDialog(TutorialDetail.PageIndex.Room);
+		TutorialDetail.CreateDialog(TutorialDetail.PageIndex.Room, true);
 		TELDAZASoundMaster.OK();
 	}
 }

@@ -26,6 +26,11 @@ namespace GameServer
 			Route(Host.Game, "/api/login/getInformation.php", r => Reply.Json(Success(State.Seed("topics"))));
 			Route(Host.Game, "/api/story/getEventList.php", r => Reply.Json(Success(State.Seed("events"))));
 			Route(Host.Game, "/api/login/getLoginBonus.php", LoginBonus);
+			Route(Host.Game, "/api/game/saveTutorial.php", r =>
+			{
+				r.Account.Profile["tutorial"] = r.Int("tutorial");
+				return Reply.Json(Success(Fields("reward", Array())));
+			});
 		}
 
 		/// <summary>

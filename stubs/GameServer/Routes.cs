@@ -7,6 +7,7 @@ namespace GameServer
 		{
 			AddLoginRoutes();
 			AddMyPageRoutes();
+			AddStoryRoutes();
 		}
 	}
 }

@@ -33,8 +33,15 @@ namespace GameServer
 		/// <summary>When set, every game-server call answers it (code 100 with its title and message).</summary>
 		public JsonData Maintenance;
 
-		/// <summary>The server's day, for the daily login bonus; a test may move it.</summary>
-		public DateTime Today = DateTime.Today;
+		/// <summary>The server's day, for the daily login bonus: GAMESERVER_DATE (yyyy-MM-dd) when set, else today.</summary>
+		public DateTime Today
+		{
+			get
+			{
+				DateTime day;
+				return DateTime.TryParse(Environment.GetEnvironmentVariable("GAMESERVER_DATE"), out day) ? day.Date : DateTime.Today;
+			}
+		}
 
 		/// <summary>Where the accounts are kept between starts: the file GAMESERVER_STATE_FILE names
 		/// (default GameServerState.json in the temp folder), as a real server keeps its players.</summary>
@@ -57,6 +64,7 @@ namespace GameServer
 			{
 				var account = new Account { UserId = (int)a["user_id"], Password = (string)a["password"], Nickname = (string)a["nickname"] };
 				foreach (string name in a["data"].Keys) account.Data[name] = a["data"][name];
+				SeedMissing(account);
 				accounts[account.UserId] = account;
 			}
 		}
@@ -100,10 +108,19 @@ namespace GameServer
 		public Account Create(string nickname)
 		{
 			var account = new Account { UserId = nextUserId++, Password = NewToken(), Nickname = nickname };
-			foreach (string file in Directory.GetFiles(Path.Combine(dataDirectory, "account"), "*.json"))
-				account.Data[Path.GetFileNameWithoutExtension(file)] = JsonMapper.ToObject(File.ReadAllText(file));
+			SeedMissing(account);
 			accounts[account.UserId] = account;
 			return account;
+		}
+
+		/// <summary>The seed of each kind of the player's data that the account does not hold yet.</summary>
+		void SeedMissing(Account account)
+		{
+			foreach (string file in Directory.GetFiles(Path.Combine(dataDirectory, "account"), "*.json"))
+			{
+				string name = Path.GetFileNameWithoutExtension(file);
+				if (!account.Data.ContainsKey(name)) account.Data[name] = JsonMapper.ToObject(File.ReadAllText(file));
+			}
 		}
 
 		public Account Find(int userId)

@@ -95,6 +95,8 @@ namespace UnityEngine
 		internal bool isAsset;
 		/// <summary>Made by the stand-in for a missing scene object or prefab: answers GetComponent by adding.</summary>
 		internal bool isPlaceholder;
+		/// <summary>A placeholder made for one field of a component (not a scene root or a prefab).</summary>
+		internal bool madeForField;
 		string tagName = "Untagged";
 
 		public GameObject() : this("New Game Object") { }
@@ -196,6 +198,7 @@ namespace UnityEngine
 				if (!includeInactive && !go.activeInHierarchy && go != this) continue;
 				list.AddRange(go.components.Where(c => !c.destroyed && type.IsInstanceOfType(c)));
 			}
+			if (list.Count == 0 && Placeholders.GrowsRow(this, type)) return Placeholders.Row(this, type);
 			return list.ToArray();
 		}
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return GetComponentsInChildren(typeof(T), includeInactive).Cast<T>().ToArray(); }

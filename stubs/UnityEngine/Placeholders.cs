@@ -61,6 +61,11 @@ namespace UnityEngine
 	public static class Placeholders
 	{
 		static readonly Dictionary<string, Object> shared = new Dictionary<string, Object>();
+		static readonly Dictionary<string, Type[]> prefabs = new Dictionary<string, Type[]>();
+
+		/// <summary>The root component types of a prefab, by the field that holds it ("Type.field") or
+		/// its Resources name: a blank prefab of that name carries them, as the start registers scenes.</summary>
+		public static void RegisterPrefab(string name, params Type[] rootTypes) { prefabs[name] = rootTypes; }
 		static bool sharing;
 
 		internal static void NewScene() { shared.Clear(); }
@@ -82,11 +87,15 @@ namespace UnityEngine
 		}
 
 		/// <summary>A blank object of that name, under the parent; a prefab is an asset outside the scene.</summary>
-		internal static GameObject MakeObject(string name, GameObject parent, bool asset)
+		internal static GameObject MakeObject(string name, GameObject parent, bool asset, string prefabKey = null)
 		{
 			var go = new GameObject(name) { isPlaceholder = true };
 			if (asset) { go.isAsset = true; EngineLoop.RemoveRoot(go); }
+			if (asset && parent != null) { go.transform.parentTransform = parent.transform; parent.transform.children.Add(go.transform); }
 			else if (parent != null) go.transform.SetParent(parent.transform, false);
+			Type[] roots;
+			if (asset && prefabs.TryGetValue(prefabKey ?? name, out roots))
+				foreach (Type t in roots) go.AddComponent(t);
 			return go;
 		}
 
@@ -112,27 +121,49 @@ namespace UnityEngine
 		}
 
 		/// <summary>Fills the null serialized fields of a component that a scene or prefab would have set.</summary>
+		static int nesting;
+
 		public static void Fill(Component c)
 		{
-			if (c is Transform) return;
-			FillObject(c, c.GetType(), c.gameObject, 0);
+			if (c is Transform || nesting > MaxDepth) return;
+			nesting++;
+			try { FillObject(c, c.GetType(), c.gameObject, 0); }
+			finally { nesting--; }
 		}
 
 		static void FillObject(object target, Type type, GameObject owner, int depth)
 		{
+			string ownerName = target.GetType().Name;
 			foreach (FieldInfo f in Serialized.Fields(type))
 			{
 				// A field hidden from the inspector is not set in the scene: the code sets it.
-				if (f.GetValue(target) != null || f.IsDefined(typeof(HideInInspector), true)) continue;
-				object value = Make(f.FieldType, f.Name, owner, depth);
+				if (f.IsDefined(typeof(HideInInspector), true)) continue;
+				var sized = f.GetValue(target) as Array;
+				if (sized != null && typeof(Object).IsAssignableFrom(f.FieldType.GetElementType()))
+				{
+					// An array the code sized holds the scene's objects.
+					for (int i = 0; i < sized.Length; i++)
+						if (sized.GetValue(i) == null) sized.SetValue(Make(f.FieldType.GetElementType(), f.Name + i, owner, depth + 1, null), i);
+					continue;
+				}
+				if (f.GetValue(target) != null) continue;
+				object value = Make(f.FieldType, f.Name, owner, depth, ownerName + "." + f.Name);
 				if (value != null) f.SetValue(target, value);
 			}
 		}
 
-		static object Make(Type type, string fieldName, GameObject owner, int depth)
+		static object Make(Type type, string fieldName, GameObject owner, int depth, string prefabKey)
 		{
 			if (type == typeof(string)) return string.Empty;
-			if (type.IsArray) return Array.CreateInstance(type.GetElementType(), 0);
+			if (type.IsArray)
+			{
+				// A scene's array of objects (icons, slots, tabs) holds a row of blank ones.
+				Type element = type.GetElementType();
+				bool objects = typeof(Object).IsAssignableFrom(element) && depth == 0;
+				Array array = Array.CreateInstance(element, objects ? RowLength : 0);
+				for (int i = 0; i < array.Length; i++) array.SetValue(Make(element, fieldName + i, owner, depth + 1, null), i);
+				return array;
+			}
 			if (type.IsGenericType) return Activator.CreateInstance(type);
 			if (Serialized.IsSerializableClass(type))
 			{
@@ -149,31 +180,34 @@ namespace UnityEngine
 			bool own = type.Assembly.GetName().Name == "Assembly-CSharp";
 			if (own)
 			{
-				// The project's own components are a scene's controllers: a field finds the one the
-				// object sits under, or the scene's one, before a new one is made.
-				for (Transform t = owner.transform; t != null; t = t.parentTransform)
-				{
-					Component above = t.gameObject.components.FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c));
-					if (above != null) return above;
-				}
-				Object inScene = sharing ? null : Object.FindObjectOfType(type);
-				if (inScene != null) return inScene;
+				// The project's own components are a scene's or prefab's controllers: a field finds the
+				// one in the same tree, or the scene's one, before a new one is made.
+				// The one of its kind, or the one named after the field when there are several.
+				List<Component> candidates = owner.transform.root.SelfAndDescendants().SelectMany(g => g.components)
+					.Concat(Object.FindObjectsOfType(type).Cast<Component>())
+					.Where(c => !c.destroyed && type.IsInstanceOfType(c)).Distinct().ToList();
+				Component named = candidates.FirstOrDefault(c => string.Equals(c.gameObject.name, fieldName, StringComparison.OrdinalIgnoreCase));
+				if (named != null) return named;
+				if (candidates.Count == 1) return candidates[0];
 			}
-			string key = own ? type.FullName : type.FullName + "/" + fieldName.ToLowerInvariant();
+			string key = type.FullName + "/" + fieldName.ToLowerInvariant();
 			Object found;
-			if (sharing && shared.TryGetValue(key, out found) && found)
+			bool share = sharing && !owner.isAsset;
+			if (share && shared.TryGetValue(key, out found) && found)
 			{
 				MoveUnder(found, owner);
 				return found;
 			}
 			if (Depth(owner) > MaxDepth) return null;
-			bool asset = owner.isAsset || IsPrefabName(fieldName) || IsAssetType(type);
-			GameObject go = MakeObject(fieldName, owner, asset);
-			if (!asset && IsHiddenName(fieldName)) go.SetActive(false);
+			// A prefab or art is an asset of its own; what a prefab holds sits in it.
+			bool ownAsset = IsPrefabName(fieldName) || IsAssetType(type);
+			GameObject go = ownAsset ? MakeObject(fieldName, null, true, prefabKey) : MakeObject(fieldName, owner, owner.isAsset);
+			go.madeForField = !ownAsset;
+			if (!ownAsset && IsHiddenName(fieldName)) go.activeFlag = false;
 			Object made = go;
 			if (type == typeof(Transform)) made = go.transform;
 			else if (type != typeof(GameObject)) made = go.AddComponent(type);
-			if (sharing) shared[key] = made;
+			if (share) shared[key] = made;
 			return made;
 		}
 
@@ -192,6 +226,34 @@ namespace UnityEngine
 		}
 
 		const int MaxDepth = 12;
+
+		/// <summary>How many blank objects a scene's row of objects holds: a week, the longest the screens show.</summary>
+		internal const int RowLength = 7;
+
+		/// <summary>
+		/// A blank object asked for the parts it would hold in a row (the kit's grids, sliders, tweens)
+		/// grows them; of the project's own parts, only an object with nothing in it does, since the
+		/// code makes its own cells and counts them.
+		/// </summary>
+		internal static bool GrowsRow(GameObject go, Type type)
+		{
+			if (!go.isPlaceholder || !typeof(Component).IsAssignableFrom(type)) return false;
+			return type.Assembly.GetName().Name != "Assembly-CSharp" || go.transform.childCount == 0;
+		}
+
+		/// <summary>The row of children with that component that a blank object would hold.</summary>
+		internal static Component[] Row(GameObject parent, Type type)
+		{
+			Type concrete = Concrete(type);
+			if (concrete == null) return new Component[0];
+			var row = new Component[RowLength];
+			for (int i = 0; i < RowLength; i++)
+			{
+				GameObject child = Child(parent, concrete.Name + i).gameObject;
+				row[i] = child.AddComponent(concrete);
+			}
+			return row;
+		}
 
 		static int Depth(GameObject go)
 		{
@@ -256,6 +318,7 @@ namespace UnityEngine
 			var clone = new GameObject(source.name)
 			{
 				isPlaceholder = source.isPlaceholder,
+				madeForField = source.madeForField,
 				activeFlag = source.activeFlag,
 				layer = source.layer,
 				tag = source.tag,

@@ -13,6 +13,8 @@ public abstract class InProcessStart : LoopTest
 	{
 		Environment.SetEnvironmentVariable("GAMESERVER_STATE_FILE", PlayerPrefs.FilePath + ".server.json");
 		Console.SetOut(Output);
+		// A new start of the application: no user is loaded yet.
+		TELDAZAUser.User = null;
 		Player.Boot.Start();
 		commands = new Player.Commands(Output);
 	}

@@ -19,8 +19,9 @@ public sealed class Start : IDisposable
 	public string Prefs { get { return Path.Combine(folder, "prefs.txt"); } }
 	public string ServerStateFile { get { return Path.Combine(folder, "server.json"); } }
 
-	/// <summary>Runs the commands (one a line) from a fresh process, and gives back all it printed.</summary>
-	public string Run(string commands)
+	/// <summary>Runs the commands (one a line) from a fresh process, on the server's day when given,
+	/// and gives back all it printed.</summary>
+	public string Run(string commands, string serverDay = null)
 	{
 		string exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Player.exe");
 		var info = new ProcessStartInfo("mono", "--debug \"" + exe + "\"")
@@ -32,6 +33,7 @@ public sealed class Start : IDisposable
 		};
 		info.EnvironmentVariables["PLAYERPREFS_FILE"] = Prefs;
 		info.EnvironmentVariables["GAMESERVER_STATE_FILE"] = ServerStateFile;
+		info.EnvironmentVariables["GAMESERVER_DATE"] = serverDay ?? string.Empty;
 		using (Process process = Process.Start(info))
 		{
 			var error = process.StandardError.ReadToEndAsync();
@@ -57,6 +59,15 @@ public sealed class Start : IDisposable
 		return string.Join("\n", "wait 1", "call TitlePanel.TapToStart", "wait 0.5", "tap AgreeButton", "wait 0.5",
 			"call TitlePanel.FirstTime", "wait 0.5", "type TextInput " + nickname, "call InputDialog.OKClicked", "wait 0.5",
 			"call HYConfirmDialog.ConfirmClicked", "wait 6");
+	}
+
+	/// <summary>The commands of a returning player's start, up to my page.</summary>
+	public const string Again = "wait 1\ncall TitlePanel.TapToStart\nwait 6\n";
+
+	/// <summary>How many times the text was printed.</summary>
+	public static int Count(string output, string text)
+	{
+		return output.Split(new[] { text }, StringSplitOptions.None).Length - 1;
 	}
 
 	/// <summary>What the nth screen command (from 0) printed.</summary>

@@ -31,7 +31,7 @@ public class TitleRuleTests : InProcessStart
 		Assert.Contains("ContentLabel text=\"Error_Network\"", Output.ToString());
 
 		WebRequest.DefaultWebProxy = server;
-		Run("call HYConfirmDialog.ConfirmClicked", "wait 3");
+		Run("call HYConfirmDialog.ConfirmClicked", "wait 1");
 		Assert.Contains("[scene] AssetDownLoading", Output.ToString());
 	}
 }
