@@ -71,10 +71,15 @@ namespace Player
 		}
 
 		/// <summary>A method of the latest active object of the type (or a static one), with the text
-		/// argument converted to its parameter; parameters left out take their defaults.</summary>
+		/// argument converted to its parameter; parameters left out take their defaults. Where several
+		/// objects hold the type, Type.Method@TEXT picks the one showing a label with that text, and
+		/// Type.Method#N the Nth in the order `screen` prints them.</summary>
 		void Call(string rest)
 		{
 			string[] parts = rest.Split(new[] { ' ' }, 2);
+			string pick = null;
+			int mark = parts[0].IndexOfAny(new[] { '@', '#' });
+			if (mark > 0) { pick = parts[0].Substring(mark); parts[0] = parts[0].Substring(0, mark); }
 			int dot = parts[0].LastIndexOf('.');
 			if (dot < 0) { output.WriteLine("call Type.Method [arg]"); return; }
 			string typeName = parts[0].Substring(0, dot), methodName = parts[0].Substring(dot + 1);
@@ -89,8 +94,12 @@ namespace Player
 			object target = null;
 			if (!method.IsStatic)
 			{
-				target = AllActive().SelectMany(go => go.GetComponents(type)).LastOrDefault();
-				if (target == null) { output.WriteLine("no active " + typeName); return; }
+				List<Component> all = AllActive().SelectMany(go => go.GetComponents(type)).ToList();
+				int nth;
+				if (pick == null) target = all.LastOrDefault();
+				else if (pick[0] == '#' && int.TryParse(pick.Substring(1), out nth)) target = nth >= 1 && nth <= all.Count ? all[nth - 1] : null;
+				else target = all.LastOrDefault(c => Tree(c.gameObject).Any(go => go.GetComponents<UILabel>().Any(l => l.text == pick.Substring(1))));
+				if (target == null) { output.WriteLine("no active " + typeName + (pick ?? string.Empty)); return; }
 			}
 			ParameterInfo[] parameters = method.GetParameters();
 			var args = new object[parameters.Length];

@@ -62,7 +62,7 @@ namespace Player
 
 		public static void Register()
 		{
-			Type[] camera = Root(typeof(Camera), typeof(UICamera));
+			Type[] camera = Root(typeof(UIRoot), typeof(UIPanel), typeof(Camera), typeof(UICamera));
 			EngineLoop.RegisterScene("Title",
 				Root(typeof(GoogleAnalytics)),
 				Root(typeof(OnlineConstants)),
@@ -86,6 +86,9 @@ namespace Player
 			Placeholders.RegisterPrefab("MyPageController.NewsDetailsPrefab", typeof(NewsDetails));
 			Placeholders.RegisterPrefab("MyPageController.LoginBonusPrefab", typeof(LoginBonusInitialize));
 			Placeholders.RegisterPrefab("MyPageController.RankingPrefab", typeof(RankingPanel));
+			Placeholders.RegisterPrefab("MyPageController.ScenarioPrefab", typeof(ScenarioController));
+			Placeholders.RegisterPrefab("MyPageController.StageStartPrefab", typeof(StageInfomationPanel));
+			Placeholders.RegisterPrefab("MyPageController.ScenarioEndPrefab", typeof(ScenarioEndController));
 		}
 	}
 }

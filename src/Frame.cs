@@ -45,7 +45,7 @@ public class Frame : MonoBehaviour {
       this.frame = value;
 
       //右キャラクターの処理
-      RightCharacterChange (nextLeftImageName);
+      RightCharacterChange (this.frame.rightImagePath);
       //左キャラクターの処理
       LeftCharacterChange (this.frame.leftImagePath);
       //背景画像の処理

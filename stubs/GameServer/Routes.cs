@@ -8,6 +8,7 @@ namespace GameServer
 			AddLoginRoutes();
 			AddMyPageRoutes();
 			AddStoryRoutes();
+			AddItemRoutes();
 		}
 	}
 }

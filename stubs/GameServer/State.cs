@@ -18,6 +18,8 @@ namespace GameServer
 		/// profile game/load.php sends), "cards", "decks", "characters", "shop_items", "mail"…</summary>
 		public readonly Dictionary<string, JsonData> Data = new Dictionary<string, JsonData>();
 		public JsonData Profile { get { return Data["user"]; } }
+		/// <summary>Two-step purchases begun and not ended yet: id and price.</summary>
+		public readonly Dictionary<string, int> Pending = new Dictionary<string, int>();
 		public JsonData this[string name] { get { return Data[name]; } }
 	}
 

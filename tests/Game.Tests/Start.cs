@@ -36,12 +36,16 @@ public sealed class Start : IDisposable
 		info.EnvironmentVariables["GAMESERVER_DATE"] = serverDay ?? string.Empty;
 		using (Process process = Process.Start(info))
 		{
+			var output = process.StandardOutput.ReadToEndAsync();
 			var error = process.StandardError.ReadToEndAsync();
 			process.StandardInput.Write(commands.Replace("\r", string.Empty) + "\nquit\n");
 			process.StandardInput.Close();
-			string output = process.StandardOutput.ReadToEnd();
-			Assert.True(process.WaitForExit(120000), "the start did not end");
-			return output + error.Result;
+			if (!process.WaitForExit(120000))
+			{
+				process.Kill();
+				Assert.Fail("the start did not end: " + output.Result);
+			}
+			return output.Result + error.Result;
 		}
 	}
 
