@@ -45,7 +45,11 @@ namespace Player
 			EngineLoop.LoadScene("Title");
 		}
 
-		static void PrintScene(string name) { Debug.Log("[scene] " + name); }
+		static void PrintScene(string name)
+		{
+			Debug.Log("[scene] " + name);
+			if (name == "Main") Scenes.SetUpRound();
+		}
 
 		public static void Stop()
 		{
@@ -71,7 +75,10 @@ namespace Player
 			EngineLoop.RegisterScene("AssetDownLoading", Root(Own("ManagedAssetBundle")), camera);
 			EngineLoop.RegisterScene("MyPage", Root(typeof(MyPageController)), Root(typeof(Header)), Root(typeof(TextPromptController)), camera);
 			EngineLoop.RegisterScene("GameLoading", Root(typeof(GameLoading)), camera);
-			EngineLoop.RegisterScene("Main", Root(typeof(PhaseManager)), camera);
+			EngineLoop.RegisterScene("Main", Root(typeof(PhaseManager)), Root(typeof(Board)), Root(typeof(UIManager)), Root(typeof(PuzzleUIManager)),
+				Root(typeof(TimeManager)), Root(typeof(ScoreManager)), Root(typeof(CharacterSkillManager)), Root(typeof(FeverController)),
+				Root(typeof(ScoreUpSkillTimeManager)), Root(typeof(InputController)), Root(typeof(SkillCutInEffect)), Root(typeof(BonusCutInEffect)),
+				Root(typeof(Top2D)), Root(typeof(SelectionLineController)), Root(typeof(TimerUI)), Root(typeof(MenuButton)), camera);
 			EngineLoop.RegisterScene("GachaMovie", Root(typeof(GachaMovieController)), camera);
 			EngineLoop.RegisterScene("Maintenance", Root(typeof(Maintenance)), camera);
 
@@ -89,6 +96,59 @@ namespace Player
 			Placeholders.RegisterPrefab("MyPageController.ScenarioPrefab", typeof(ScenarioController));
 			Placeholders.RegisterPrefab("MyPageController.StageStartPrefab", typeof(StageInfomationPanel));
 			Placeholders.RegisterPrefab("MyPageController.ScenarioEndPrefab", typeof(ScenarioEndController));
+			// The result shows a flower, switched off until the score reaches it, for each of the three ranks.
+			Placeholders.RegisterPrefab("Top2D.ResultPrefab", panel =>
+			{
+				ResultPanel result = panel.AddComponent<ResultPanel>();
+				for (int i = 0; i < 3; i++)
+				{
+					var flower = new GameObject("Flower" + i);
+					flower.transform.parent = panel.transform;
+					flower.SetActive(false);
+					result.Flowers.Add(flower.AddComponent<UISprite>());
+				}
+			});
+			Placeholders.RegisterPrefab("Top2D.ContinuePrefab", typeof(ContinuPanel));
+
+			// The round's pieces, and the board's tiles with the collider a touch hits (layer 9, the
+			// layer InputController casts against) in a child, as the round's prefabs hold them.
+			Placeholders.RegisterPrefab("Board.HexPrefab", tile =>
+			{
+				tile.AddComponent<HexBackground>();
+				var touch = new GameObject("Touch", typeof(BoxCollider)) { layer = 9 };
+				touch.transform.parent = tile.transform;
+				touch.GetComponent<BoxCollider>().size = new Vector3(Constants.Board_HexCellWidth * 0.75f, Constants.Board_HexCellHeight, 1f);
+			});
+			Placeholders.RegisterPrefab("Board.BombLinePrefab", typeof(LinearBomb));
+			Placeholders.RegisterPrefab("Board.BombColorPrefab", typeof(BombColor));
+			Placeholders.RegisterPrefab("Board.BuddaPrefab", typeof(BombBuddha));
+			Placeholders.RegisterPrefab("Board.ApplePrefab", typeof(BombApple));
+			Placeholders.RegisterPrefab("Board.HanabiPrefab", typeof(Hanabi));
+			Placeholders.RegisterPrefab("Board.CharacterSkillPiecePrefab", typeof(CharacterSkillPiece));
+			Placeholders.RegisterPrefab("Board.HanabiTamaPrefab", typeof(HanabiTama));
+			Placeholders.RegisterPrefab("NormalPiece", typeof(Hex));
+		}
+
+		/// <summary>The board's list of normal pieces to spawn, as the round's scene holds it: one kind,
+		/// whose colour each piece picks itself.</summary>
+		public static void SetUpRound()
+		{
+			Board board = UnityEngine.Object.FindObjectOfType<Board>();
+			if (board != null && board.GenericPrefabs.Count == 0)
+				board.GenericPrefabs.Add(new Board.PrefabDefinition { Prefab = (GameObject)Placeholders.Asset(typeof(GameObject), "NormalPiece"), SpawnRatio = 1f });
+			// The five skill gauges of the deck, each beside its count label.
+			Top2D top = UnityEngine.Object.FindObjectOfType<Top2D>();
+			if (top != null && top.SkillPieceGauges.Count == 0)
+				for (int i = 0; i < 5; i++)
+				{
+					var slot = new GameObject("SkillPiece" + i);
+					slot.transform.SetParent(top.transform, false);
+					new GameObject("Count").AddComponent<UILabel>().transform.SetParent(slot.transform, false);
+					var gauge = new GameObject("Gauge");
+					gauge.AddComponent<UISprite>();
+					gauge.transform.SetParent(slot.transform, false);
+					top.SkillPieceGauges.Add(gauge);
+				}
 		}
 	}
 }

@@ -87,6 +87,9 @@ namespace GameServer
 			int next = 1;
 			for (int i = 0; i < cards.Count; i++) next = Math.Max(next, (int)cards[i]["card_uniq_id"] + 1);
 			JsonData card = Fields("card_uniq_id", next, "card_id", cardId, "lv", 1, "exp", 0, "new1", 1, "new2", 1, "protected", 0);
+			// Its skill gauge and brightness, as the card table gives them.
+			JsonData row = Rows(State.Seed("tables/card")).First(c => (string)c["card_id"] == cardId);
+			foreach (string key in new[] { "card_piece", "card_bright", "card_bright_bonus" }) card[key] = row[key];
 			cards.Add(card);
 			return card;
 		}

@@ -9,6 +9,7 @@ namespace GameServer
 			AddMyPageRoutes();
 			AddStoryRoutes();
 			AddItemRoutes();
+			AddRoundRoutes();
 		}
 	}
 }

@@ -20,6 +20,8 @@ namespace GameServer
 		public JsonData Profile { get { return Data["user"]; } }
 		/// <summary>Two-step purchases begun and not ended yet: id and price.</summary>
 		public readonly Dictionary<string, int> Pending = new Dictionary<string, int>();
+		/// <summary>The token a round's result is saved with, handed out just before.</summary>
+		public string Otp;
 		public JsonData this[string name] { get { return Data[name]; } }
 	}
 

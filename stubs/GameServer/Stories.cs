@@ -9,7 +9,7 @@ namespace GameServer
 {
 	public partial class Server
 	{
-		const int Locked = 0, New = 1, Open = 2, MainClear = 3;
+		const int Locked = 0, New = 1, Open = 2, MainClear = 3, BonusClear = 4, Clear = 5;
 
 		void AddStoryRoutes()
 		{

@@ -168,6 +168,7 @@ namespace UnityEngine
 			return found;
 		}
 		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { done = true }; }
+		internal static void Forget() { loaded.Clear(); }
 	}
 
 	/// <summary>

@@ -123,6 +123,7 @@ namespace UnityEngine
 			pendingLoad = null;
 			LoadedScene = null;
 			Placeholders.NewScene();
+			Resources.Forget();
 			Input.Reset();
 			Time.Reset();
 		}

@@ -164,7 +164,11 @@ namespace UnityEngine
 			if (isPlaceholder && typeof(Component).IsAssignableFrom(type))
 			{
 				Type concrete = Placeholders.Concrete(type);
-				if (concrete != null) return AddComponent(concrete);
+				if (concrete == null) return null;
+				Component made = AddComponent(concrete);
+				// A tween the running code finds on an object plays, as a prefab's own tweens do.
+				if (!isAsset && made is Behaviour) ((Behaviour)made).enabledFlag = true;
+				return made;
 			}
 			return null;
 		}

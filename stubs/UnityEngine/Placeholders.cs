@@ -61,11 +61,17 @@ namespace UnityEngine
 	public static class Placeholders
 	{
 		static readonly Dictionary<string, Object> shared = new Dictionary<string, Object>();
-		static readonly Dictionary<string, Type[]> prefabs = new Dictionary<string, Type[]>();
+		static readonly Dictionary<string, Action<GameObject>> prefabs = new Dictionary<string, Action<GameObject>>();
 
 		/// <summary>The root component types of a prefab, by the field that holds it ("Type.field") or
 		/// its Resources name: a blank prefab of that name carries them, as the start registers scenes.</summary>
-		public static void RegisterPrefab(string name, params Type[] rootTypes) { prefabs[name] = rootTypes; }
+		public static void RegisterPrefab(string name, params Type[] rootTypes)
+		{
+			prefabs[name] = go => { foreach (Type t in rootTypes) go.AddComponent(t); };
+		}
+
+		/// <summary>What a prefab holds beyond its root types, where the code cannot do without it.</summary>
+		public static void RegisterPrefab(string name, Action<GameObject> build) { prefabs[name] = build; }
 		static bool sharing;
 
 		internal static void NewScene() { shared.Clear(); }
@@ -93,9 +99,8 @@ namespace UnityEngine
 			if (asset) { go.isAsset = true; EngineLoop.RemoveRoot(go); }
 			if (asset && parent != null) { go.transform.parentTransform = parent.transform; parent.transform.children.Add(go.transform); }
 			else if (parent != null) go.transform.SetParent(parent.transform, false);
-			Type[] roots;
-			if (asset && prefabs.TryGetValue(prefabKey ?? name, out roots))
-				foreach (Type t in roots) go.AddComponent(t);
+			Action<GameObject> build;
+			if (asset && prefabs.TryGetValue(prefabKey ?? name, out build)) build(go);
 			return go;
 		}
 

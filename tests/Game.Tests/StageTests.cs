@@ -7,7 +7,7 @@ using Xunit;
 
 public class StageTests
 {
-	const string ToTheStage = Start.Again + "call NewsDetails.CloseButtonClick\nwait 2\ncall NewsDetails.CloseButtonClick\nwait 2\n" +
+	internal const string ToTheStage = Start.Again + "call NewsDetails.CloseButtonClick\nwait 2\ncall NewsDetails.CloseButtonClick\nwait 2\n" +
 		"call MyPageController.ButtonClick Stage\nwait 3\n" +
 		"call StageSelectButton.OnClickButton@1\nwait 1.5\n";
 
