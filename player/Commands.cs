@@ -40,8 +40,12 @@ namespace Player
 		}
 
 		/// <summary>The active object of that name, the latest made when there are several.</summary>
+		/// <summary>The latest active object of that name, or with NAME#N the Nth in screen order.</summary>
 		public static GameObject Find(string name)
 		{
+			int hash = name.LastIndexOf('#'), nth;
+			if (hash > 0 && int.TryParse(name.Substring(hash + 1), out nth))
+				return AllActive().Where(go => go.name == name.Substring(0, hash)).Skip(nth - 1).FirstOrDefault();
 			return AllActive().Where(go => go.name == name).LastOrDefault();
 		}
 
@@ -62,10 +66,15 @@ namespace Player
 
 		void Step() { EngineLoop.Step(); }
 
-		void Tap(string name)
+		/// <summary>A press on the object, held for the seconds given, then its release and click, as the kit sends them.</summary>
+		void Tap(string rest)
 		{
-			GameObject target = Find(name);
-			if (target == null) { output.WriteLine("no active object named " + name); return; }
+			string[] parts = rest.Split(' ');
+			GameObject target = Find(parts[0]);
+			if (target == null) { output.WriteLine("no active object named " + parts[0]); return; }
+			target.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+			if (parts.Length > 1) EngineLoop.Run(float.Parse(parts[1], CultureInfo.InvariantCulture));
+			target.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
 			target.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 			Step();
 		}
@@ -133,6 +142,21 @@ namespace Player
 				GameObject go = Find(name);
 				if (go == null) { output.WriteLine("no active object named " + name); return; }
 				points.Add(Camera.main.WorldToScreenPoint(go.transform.position));
+			}
+			// A kit's drag-and-drop item is dragged as the kit's camera drags it: onto each object in turn.
+			GameObject item = Find(names[0]);
+			if (item.GetComponents<UIDragDropItem>().Length > 0)
+			{
+				item.SendMessage("OnDragStart", SendMessageOptions.DontRequireReceiver);
+				Step();
+				foreach (string name in names.Skip(1))
+				{
+					item.SendMessage("OnDrag", (Vector2)(Find(name).transform.position - item.transform.position), SendMessageOptions.DontRequireReceiver);
+					Step();
+				}
+				item.SendMessage("OnDragEnd", SendMessageOptions.DontRequireReceiver);
+				Step();
+				return;
 			}
 			foreach (Vector3 p in points)
 			{

@@ -85,6 +85,24 @@ namespace Player
 			// The prefabs whose root script the code does not ask for by GetComponent: it runs itself.
 			Placeholders.RegisterPrefab("MyPageController.StageSelectPrefab", typeof(StageSelectController), typeof(StageDataInitializer));
 			Placeholders.RegisterPrefab("MyPageController.CharaPrefab", typeof(MypageCharaController));
+			Placeholders.RegisterPrefab("MypageCharaController.TeamEditPrefab", typeof(DeckController));
+			Placeholders.RegisterPrefab("MyPageController.TeamEditPrefab", typeof(DeckController));
+			Placeholders.RegisterPrefab("MyPageController.TeamSetPrefab", typeof(TeamEditController));
+			// The lesson screen: its five characters in the server's order, and the cost label that
+			// LessonLevelUp finds by its name.
+			Action<GameObject> lesson = screen =>
+			{
+				var controller = screen.AddComponent<LessonController>();
+				foreach (GameObject extra in controller.lessonChara.Skip(5)) UnityEngine.Object.DestroyImmediate(extra);
+				controller.lessonChara = controller.lessonChara.Take(5).ToArray();
+				var order = new[] { LessonController.CharaState.naru, LessonController.CharaState.yaya, LessonController.CharaState.hana,
+					LessonController.CharaState.tami, LessonController.CharaState.mati };
+				for (int i = 0; i < 5; i++) controller.lessonChara[i].GetComponent<LessonCharacter>().State = order[i];
+				new GameObject("needMoney", typeof(UILabel)).transform.parent = screen.transform;
+			};
+			Placeholders.RegisterPrefab("MypageCharaController.LessonPrefab", lesson);
+			Placeholders.RegisterPrefab("MyPageController.LessonPrefab", lesson);
+			Placeholders.RegisterPrefab("MyPageController.LessonAnimPrefab", typeof(LessonLevelUpAnim));
 			Placeholders.RegisterPrefab("MyPageController.GachaPrefab", typeof(GachaController));
 			Placeholders.RegisterPrefab("MyPageController.ShopPrefab", typeof(MypageShopController));
 			Placeholders.RegisterPrefab("MyPageController.OptionMenuPrefab", typeof(OtherMenu2Controller));

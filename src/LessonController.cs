@@ -59,7 +59,7 @@ public class LessonController : SimpleSingleton<LessonController>
     CommunicatingPanel.SetPanelActive (false);
 
     if (TutorialDetail.IsFirstTutorial (TutorialDetail.PageIndex.Lesson)) {
-      TutorialDetail.CreateDialog (TutorialDetail.PageIndex.Lesson);
+      TutorialDetail.CreateDialog (TutorialDetail.PageIndex.Lesson, true);
     }
   }
 
@@ -121,7 +121,7 @@ public class LessonController : SimpleSingleton<LessonController>
 
   private void HowToButtonClicked ()
   {
-    TutorialDetail.CreateDialog (TutorialDetail.PageIndex.Lesson);
+    TutorialDetail.CreateDialog (TutorialDetail.PageIndex.Lesson, true);
     TELDAZASoundMaster.OK ();
   }
 }

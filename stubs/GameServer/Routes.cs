@@ -10,6 +10,7 @@ namespace GameServer
 			AddStoryRoutes();
 			AddItemRoutes();
 			AddRoundRoutes();
+			AddCardRoutes();
 		}
 	}
 }

@@ -165,8 +165,11 @@ namespace UnityEngine
 			{
 				Type concrete = Placeholders.Concrete(type);
 				if (concrete == null) return null;
-				Component made = AddComponent(concrete);
-				// A tween the running code finds on an object plays, as a prefab's own tweens do.
+				// What the running code finds on an object is as a prefab holds it: shown, its tweens playing.
+				Placeholders.Found = !isAsset;
+				Component made;
+				try { made = AddComponent(concrete); }
+				finally { Placeholders.Found = false; }
 				if (!isAsset && made is Behaviour) ((Behaviour)made).enabledFlag = true;
 				return made;
 			}

@@ -73,6 +73,8 @@ namespace UnityEngine
 		/// <summary>What a prefab holds beyond its root types, where the code cannot do without it.</summary>
 		public static void RegisterPrefab(string name, Action<GameObject> build) { prefabs[name] = build; }
 		static bool sharing;
+		/// <summary>Set while the running code's GetComponent makes a part: what it holds is shown.</summary>
+		internal static bool Found;
 
 		internal static void NewScene() { shared.Clear(); }
 
@@ -208,7 +210,7 @@ namespace UnityEngine
 			bool ownAsset = IsPrefabName(fieldName) || IsAssetType(type);
 			GameObject go = ownAsset ? MakeObject(fieldName, null, true, prefabKey) : MakeObject(fieldName, owner, owner.isAsset);
 			go.madeForField = !ownAsset;
-			if (!ownAsset && IsHiddenName(fieldName)) go.activeFlag = false;
+			if (!ownAsset && !Found && IsHiddenName(fieldName)) go.activeFlag = false;
 			Object made = go;
 			if (type == typeof(Transform)) made = go.transform;
 			else if (type != typeof(GameObject)) made = go.AddComponent(type);
