@@ -49,6 +49,7 @@ namespace Player
 		{
 			Debug.Log("[scene] " + name);
 			if (name == "Main") Scenes.SetUpRound();
+			if (name == "GachaMovie") Scenes.SetUpGachaMovie();
 		}
 
 		public static void Stop()
@@ -145,6 +146,32 @@ namespace Player
 			Placeholders.RegisterPrefab("Board.CharacterSkillPiecePrefab", typeof(CharacterSkillPiece));
 			Placeholders.RegisterPrefab("Board.HanabiTamaPrefab", typeof(HanabiTama));
 			Placeholders.RegisterPrefab("NormalPiece", typeof(Hex));
+		}
+
+		/// <summary>
+		/// The reveal as its scene holds it: the fade, hand, light, big card and result places hidden
+		/// until their turn, a hand animation that plays once, eleven places (a row of ten and one),
+		/// each with its card, effect and light, and the fade behind a new card showing it when done.
+		/// </summary>
+		public static void SetUpGachaMovie()
+		{
+			GachaMovieController movie = UnityEngine.Object.FindObjectOfType<GachaMovieController>();
+			if (movie == null) return;
+			movie.Hand.GetComponent<UISpriteAnimation>().loop = false;
+			TweenAlpha fade = movie.AlphaBG.GetComponent<TweenAlpha>();
+			fade.enabled = false;
+			EventDelegate.Add(fade.onFinished, movie.AlphaReverseFinish);
+			foreach (GameObject place in movie.EffectParticle.Concat(movie.AlphaImage)) UnityEngine.Object.DestroyImmediate(place);
+			movie.EffectParticle = new GameObject[11];
+			movie.AlphaImage = new GameObject[11];
+			for (int i = 0; i < 11; i++)
+			{
+				Placeholders.Make("Card" + i, movie.CardGrid).AddComponent<UserCard>().gameObject.SetActive(false);
+				movie.EffectParticle[i] = Placeholders.Make("EffectParticle" + i, movie.gameObject);
+				movie.AlphaImage[i] = Placeholders.Make("AlphaImage" + i, movie.gameObject);
+			}
+			foreach (GameObject hidden in movie.EffectParticle.Concat(movie.AlphaImage).Concat(new[] { movie.FrontBG, movie.Hand, movie.Alpha, movie.AlphaBG, movie.BigCard.gameObject }))
+				hidden.SetActive(false);
 		}
 
 		/// <summary>The board's list of normal pieces to spawn, as the round's scene holds it: one kind,

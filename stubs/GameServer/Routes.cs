@@ -11,6 +11,7 @@ namespace GameServer
 			AddItemRoutes();
 			AddRoundRoutes();
 			AddCardRoutes();
+			AddGachaRoutes();
 		}
 	}
 }

@@ -22,6 +22,8 @@ namespace GameServer
 		public readonly Dictionary<string, int> Pending = new Dictionary<string, int>();
 		/// <summary>The token a round's result is saved with, handed out just before.</summary>
 		public string Otp;
+		/// <summary>Lottery draws begun and not ended yet: the offer, the price and the cards drawn.</summary>
+		public readonly Dictionary<string, JsonData> Draws = new Dictionary<string, JsonData>();
 		public JsonData this[string name] { get { return Data[name]; } }
 	}
 
@@ -101,6 +103,9 @@ namespace GameServer
 		}
 
 		public string DataFile(string relative) { return Path.Combine(dataDirectory, relative); }
+
+		/// <summary>A whole number from 0 up to, not with, the one given.</summary>
+		public int Roll(int below) { return random.Next(below); }
 
 		public string NewToken()
 		{

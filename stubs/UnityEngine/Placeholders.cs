@@ -106,6 +106,9 @@ namespace UnityEngine
 			return go;
 		}
 
+		/// <summary>A blank object under the parent, as a scene holds one: its parts get blank contents.</summary>
+		public static GameObject Make(string name, GameObject parent) { return MakeObject(name, parent, false); }
+
 		internal static Transform Child(GameObject parent, string name)
 		{
 			var go = new GameObject(name) { isPlaceholder = true, isAsset = parent.isAsset };

@@ -4,16 +4,9 @@ using Xunit;
 
 public class CardTests
 {
-	const string ToTheCharaRoom = Start.Again + "call NewsDetails.CloseButtonClick\nwait 2\ncall NewsDetails.CloseButtonClick\nwait 2\n" +
+	const string ToTheCharaRoom = Start.ToMyPage +
 		"call MyPageController.ButtonClick Chara\nwait 3\ncall TutorialDetail.CloseButtonClicked\nwait 1\n";
 	const string ToTheDecks = ToTheCharaRoom + "call MypageCharaController.TeamEditButtonClicked\nwait 3\ncall TutorialDetail.CloseButtonClicked\nwait 1\n";
-
-	static Start SignedUp()
-	{
-		var start = new Start();
-		start.Run(Start.SignUp("Hanako") + "\ncall TutorialDetail.CloseButtonClicked\nwait 2", "2026-12-14");
-		return start;
-	}
 
 	static JsonData Deck(Start start, int id)
 	{
@@ -24,7 +17,7 @@ public class CardTests
 	[Fact]
 	public void TheDecksTurnRoundAndASwapOfTwoCardsIsSavedAsTheMainDeck()
 	{
-		using (Start start = SignedUp())
+		using (Start start = Start.SignedUp())
 		{
 			string output = start.Run(ToTheDecks + "screen\ntap rightArrow\nwait 1\nscreen\ntap rightArrow\nwait 1\nscreen\n" +
 				"drag userCardPrefab(Clone)#1 userCardPrefab(Clone)#3\nwait 1\ncall DeckController.OkButtonClick\nwait 3", "2026-12-14");
@@ -42,7 +35,7 @@ public class CardTests
 	[Fact]
 	public void TeamEditPagesACharactersOutfitsAndPuttingOnAnotherSavesTheDeck()
 	{
-		using (Start start = SignedUp())
+		using (Start start = Start.SignedUp())
 		{
 			string output = start.Run(ToTheDecks + "tap DeckCharaStatusPrefab(Clone)#3\nwait 2\ncall TutorialDetail.CloseButtonClicked\nwait 1\nscreen\n" +
 				"tap cardPrefab(Clone)#1 1\nwait 1\nscreen\ntap cardPrefab(Clone)#2\nwait 0.5\ncall TeamEditController.ConfirmButtonClick\nwait 3", "2026-12-14");
@@ -60,7 +53,7 @@ public class CardTests
 	[Fact]
 	public void ALessonTooDearIsRefusedAndOneThePlayerCanPayRaisesTheLevel()
 	{
-		using (Start start = SignedUp())
+		using (Start start = Start.SignedUp())
 		{
 			string output = start.Run(ToTheCharaRoom + "call MypageCharaController.LessonButtonClicked\nwait 3\ncall TutorialDetail.CloseButtonClicked\nwait 1\n" +
 				"call LessonLevelUp.PlusButtonClick\ncall LessonCharacterSelect.LessonStartButtonClick\nwait 1\ncall HYConfirmDialog.ConfirmClicked\nwait 1\nscreen\n" +

@@ -14,17 +14,11 @@ public class RoundTests
 			"drag " + string.Join(" ", Enumerable.Range(0, 6).Select(l => "HexPrefab(Clone)" + c + "-" + l)) + "\nwait 2.5\n"));
 	}
 
-	static void SignUp(Start start)
-	{
-		start.Run(Start.SignUp("Hanako") + "\ncall TutorialDetail.CloseButtonClicked\nwait 2", "2026-12-14");
-	}
-
 	[Fact]
 	public void ClearedTilesRaiseTheScoreAndAtTimeUpTheResultIsShownAndSaved()
 	{
-		using (var start = new Start())
+		using (Start start = Start.SignedUp())
 		{
-			SignUp(start);
 			string output = start.Run(ToTheRound + ClearTheColumns() + "screen\nwait 60\nscreen\ncall ResultPanel.NextButtonClicked\nwait 4", "2026-12-14");
 
 			string score = Start.Screen(output, 0).Split('\n').First(l => l.Contains("ScoreLabel text="));
@@ -43,9 +37,8 @@ public class RoundTests
 	[Fact]
 	public void AFullSkillGaugeBringsASkillPieceWhoseTapPlaysTheCharactersSkill()
 	{
-		using (var start = new Start())
+		using (Start start = Start.SignedUp())
 		{
-			SignUp(start);
 			string output = start.Run(ToTheRound + ClearTheColumns() + "drag CharacterSkillPiecePrefab(Clone)\nwait 0.5\nscreen\nwait 3\nscreen", "2026-12-14");
 
 			Assert.Contains("skillCutInPrefab(Clone) text=\"Naru\"", Start.Screen(output, 0));
@@ -57,9 +50,8 @@ public class RoundTests
 	[Fact]
 	public void AMissedTargetOffersAContinueThatCostsACrystalAndGivesTenSeconds()
 	{
-		using (var start = new Start())
+		using (Start start = Start.SignedUp())
 		{
-			SignUp(start);
 			string output = start.Run(ToTheRound + "wait 62\nscreen\ncall ContinuPanel.ContinueButtonButtonClicked\nwait 5\nscreen\nwait 12\nscreen\n" +
 				"call ContinuPanel.BackButtonClicked\nwait 4", "2026-12-14");
 

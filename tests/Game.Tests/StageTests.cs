@@ -1,22 +1,19 @@
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using LitJson;
 using UnityEngine;
 using Xunit;
 
 public class StageTests
 {
-	internal const string ToTheStage = Start.Again + "call NewsDetails.CloseButtonClick\nwait 2\ncall NewsDetails.CloseButtonClick\nwait 2\n" +
+	internal const string ToTheStage = Start.ToMyPage +
 		"call MyPageController.ButtonClick Stage\nwait 3\n" +
 		"call StageSelectButton.OnClickButton@1\nwait 1.5\n";
 
 	[Fact]
 	public void AChosenStagePlaysItsStoryThenStartsTheRoundOnItsStamina()
 	{
-		using (var start = new Start())
+		using (Start start = Start.SignedUp())
 		{
-			start.Run(Start.SignUp("Hanako") + "\ncall TutorialDetail.CloseButtonClicked\nwait 2", "2026-12-14");
 			string output = start.Run(ToTheStage + "drag Frame\nwait 0.2\nscreen\ndrag Frame\nwait 0.5\nscreen\n" +
 				"wait 2\ndrag Frame\nwait 2\ndrag Frame\nwait 2\nscreen\ncall StageInfomationPanel.StartButtonClicked\nwait 4", "2026-12-14");
 
@@ -34,12 +31,9 @@ public class StageTests
 	[Fact]
 	public void WithoutTheStaminaTheRoundDoesNotStartAndTheStaminaShopIsOffered()
 	{
-		using (var start = new Start())
+		using (Start start = Start.SignedUp())
 		{
-			start.Run(Start.SignUp("Hanako") + "\ncall TutorialDetail.CloseButtonClicked\nwait 2", "2026-12-14");
-			JsonData state = JsonMapper.ToObject(File.ReadAllText(start.ServerStateFile));
-			state["accounts"][0]["data"]["user"]["sta"] = 0;
-			File.WriteAllText(start.ServerStateFile, state.ToJson());
+			start.SetProfile("sta", 0);
 
 			string output = start.Run(ToTheStage + "wait 3\ndrag Frame\nwait 2\ndrag Frame\nwait 2\ndrag Frame\nwait 2\n" +
 				"call StageInfomationPanel.StartButtonClicked\nwait 2\nscreen", "2026-12-14");

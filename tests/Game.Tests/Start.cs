@@ -68,6 +68,25 @@ public sealed class Start : IDisposable
 	/// <summary>The commands of a returning player's start, up to my page.</summary>
 	public const string Again = "wait 1\ncall TitlePanel.TapToStart\nwait 6\n";
 
+	/// <summary>A returning player's start up to my page, past the two news pages it opens on.</summary>
+	public const string ToMyPage = Again + "call NewsDetails.CloseButtonClick\nwait 2\ncall NewsDetails.CloseButtonClick\nwait 2\n";
+
+	/// <summary>A player who signed up as Hanako on the test day and closed my page's first how-to page.</summary>
+	public static Start SignedUp()
+	{
+		var start = new Start();
+		start.Run(SignUp("Hanako") + "\ncall TutorialDetail.CloseButtonClicked\nwait 2", "2026-12-14");
+		return start;
+	}
+
+	/// <summary>Sets a number in the player's profile on the server, between two starts.</summary>
+	public void SetProfile(string field, int value)
+	{
+		JsonData state = JsonMapper.ToObject(File.ReadAllText(ServerStateFile));
+		state["accounts"][0]["data"]["user"][field] = value;
+		File.WriteAllText(ServerStateFile, state.ToJson());
+	}
+
 	/// <summary>How many times the text was printed.</summary>
 	public static int Count(string output, string text)
 	{

@@ -119,6 +119,7 @@ public class UISpriteAnimation : MonoBehaviour
 
 	public string namePrefix { get { return mPrefix; } set { if (mPrefix != value) { mPrefix = value; RebuildSpriteList(); } } }
 	public bool isPlaying { get { return mActive; } }
+	public bool loop { get { return mLoop; } set { mLoop = value; } }
 
 	public void RebuildSpriteList()
 	{
