@@ -116,7 +116,12 @@ namespace Player
 			{
 				if (i >= given) { args[i] = parameters[i].DefaultValue; continue; }
 				System.Type p = parameters[i].ParameterType;
-				args[i] = p.IsEnum ? System.Enum.Parse(p, parts[1]) : Convert.ChangeType(parts[1], p, CultureInfo.InvariantCulture);
+				try { args[i] = p.IsEnum ? System.Enum.Parse(p, parts[1]) : Convert.ChangeType(parts[1], p, CultureInfo.InvariantCulture); }
+				catch (Exception e) when (e is ArgumentException || e is FormatException || e is InvalidCastException)
+				{
+					output.WriteLine("no " + p.Name + " " + parts[1]);
+					return;
+				}
 			}
 			Messages.Call(target, method, args);
 			Step();
@@ -126,6 +131,13 @@ namespace Player
 		{
 			string[] parts = rest.Split(new[] { ' ' }, 2);
 			GameObject target = Find(parts[0]);
+			// A label with no input of its own is typed into as its input shows it.
+			if (target != null && target.GetComponents<UIInput>().Length == 0 && target.GetComponents<UILabel>().Length > 0)
+			{
+				target.GetComponent<UILabel>().text = parts.Length > 1 ? parts[1] : string.Empty;
+				Step();
+				return;
+			}
 			UIInput input = target == null ? null : target.GetComponent<UIInput>() ?? target.GetComponentInChildren<UIInput>();
 			if (input == null) { output.WriteLine("no active input named " + parts[0]); return; }
 			input.value = parts.Length > 1 ? parts[1] : string.Empty;

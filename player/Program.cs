@@ -107,13 +107,27 @@ namespace Player
 			Placeholders.RegisterPrefab("MyPageController.GachaPrefab", typeof(GachaController));
 			Placeholders.RegisterPrefab("MyPageController.ShopPrefab", typeof(MypageShopController));
 			Placeholders.RegisterPrefab("MyPageController.OptionMenuPrefab", typeof(OtherMenu2Controller));
+			Placeholders.RegisterPrefab("OtherMenu2Controller.OtherMenuDetailPrefab", typeof(OtherMenuDetailController));
+			Placeholders.RegisterPrefab("NarukoInformationy.OtherMenuDetailPrefab", typeof(OtherMenuDetailController));
+			Placeholders.RegisterPrefab("HowToPlayController.OtherMenuDetailPrefab", typeof(OtherMenuDetailController));
+			Placeholders.RegisterPrefab("OtherMenuDetailController.NarukoInformationyPrefab", typeof(NarukoInformationy));
 			Placeholders.RegisterPrefab("MyPageController.MailDialogPrefab", typeof(MailController));
 			Placeholders.RegisterPrefab("MyPageController.InformationPrefab", typeof(InformationController));
 			Placeholders.RegisterPrefab("MyPageController.NewsDetailsPrefab", typeof(NewsDetails));
 			Placeholders.RegisterPrefab("MyPageController.LoginBonusPrefab", typeof(LoginBonusInitialize));
 			Placeholders.RegisterPrefab("MyPageController.RankingPrefab", typeof(RankingPanel));
 			Placeholders.RegisterPrefab("MyPageController.ScenarioPrefab", typeof(ScenarioController));
-			Placeholders.RegisterPrefab("MyPageController.StageStartPrefab", typeof(StageInfomationPanel));
+			// The stage's panel with its five item buttons, one for each item a round can use.
+			Placeholders.RegisterPrefab("MyPageController.StageStartPrefab", panel =>
+			{
+				StageInfomationPanel stage = panel.AddComponent<StageInfomationPanel>();
+				for (var item = BaseUserItemShop.ItemType.Skill; item <= BaseUserItemShop.ItemType.Tidying; item++)
+				{
+					GameObject button = Placeholders.Make("ItemButton" + (int)item, panel);
+					button.AddComponent<ItemButton>().itemType = item;
+					stage.itemButtons.Add(button.AddComponent<UIEventTrigger>());
+				}
+			});
 			Placeholders.RegisterPrefab("MyPageController.ScenarioEndPrefab", typeof(ScenarioEndController));
 			// The result shows a flower, switched off until the score reaches it, for each of the three ranks.
 			Placeholders.RegisterPrefab("Top2D.ResultPrefab", panel =>

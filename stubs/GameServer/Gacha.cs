@@ -44,14 +44,14 @@ namespace GameServer
 					drawn.Add(cardId);
 				}
 				string purchase = State.NewToken();
-				r.Account.Draws[purchase] = Fields("gacha_id", (string)offer["gacha_id"], "count", count, "currency", currency, "price", price, "cards", drawn);
+				r.Account.Purchases[purchase] = Fields("gacha_id", (string)offer["gacha_id"], "count", count, "currency", currency, "price", price, "cards", drawn);
 				return Reply.Json(Success(Fields("cards", cards, "purchase_id", purchase)));
 			});
 			Route(Host.Game, "/api/gacha/buyGachaAsync_end.php", r =>
 			{
 				JsonData draw;
-				if (r["purchase_id"] == null || !r.Account.Draws.TryGetValue(r["purchase_id"], out draw)) return Reply.Json(Failure(ParameterError));
-				r.Account.Draws.Remove(r["purchase_id"]);
+				if (r["purchase_id"] == null || !r.Account.Purchases.TryGetValue(r["purchase_id"], out draw)) return Reply.Json(Failure(ParameterError));
+				r.Account.Purchases.Remove(r["purchase_id"]);
 				JsonData user = r.Account.Profile;
 				string currency = (string)draw["currency"];
 				if ((int)user[currency] < (int)draw["price"]) return Reply.Json(Failure(ParameterError));

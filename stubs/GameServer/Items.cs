@@ -60,6 +60,29 @@ namespace GameServer
 				Spend(r.Account.Profile, price);
 				return Reply.Json(Success(Fields("money", (int)r.Account.Profile["money"])));
 			});
+			Route(Host.Game, "/api/payment/getUserMoney.php", r => Reply.Json(Success(Fields("money", (int)r.Account.Profile["money"],
+				"money_buy", (int)r.Account.Profile["money_buy"], "money_free", (int)r.Account.Profile["money_free"], "submoney", (int)r.Account.Profile["submoney"]))));
+			// Paid currency exchanged for sub-currency at the offers of data/money_change.json, in two steps.
+			Route(Host.Game, "/api/payment/getMoneyChange.php", r => Reply.Json(Success(State.Seed("money_change"))));
+			Route(Host.Game, "/api/payment/changeMoney.php", r =>
+			{
+				JsonData offer = Rows(State.Seed("money_change")).FirstOrDefault(o => (string)o["money_id"] == r["money_id"]);
+				if (offer == null || (int)r.Account.Profile["money"] < (int)offer["money"]) return Reply.Json(Failure(ParameterError));
+				string purchase = State.NewToken();
+				r.Account.Purchases[purchase] = offer;
+				return Reply.Json(Success(Fields("purchase_id", purchase)));
+			});
+			Route(Host.Game, "/api/payment/changeMoney_end.php", r =>
+			{
+				JsonData offer;
+				JsonData user = r.Account.Profile;
+				if (r["purchase_id"] == null || !r.Account.Purchases.TryGetValue(r["purchase_id"], out offer) || (int)user["money"] < (int)offer["money"])
+					return Reply.Json(Failure(ParameterError));
+				r.Account.Purchases.Remove(r["purchase_id"]);
+				Spend(user, (int)offer["money"]);
+				user["submoney"] = (int)user["submoney"] + (int)offer["submoney"];
+				return Reply.Json(Success(Fields("money", (int)user["money"], "submoney", (int)user["submoney"])));
+			});
 		}
 
 		static readonly System.TimeSpan StaminaInterval = System.TimeSpan.FromMinutes(5);

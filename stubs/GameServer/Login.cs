@@ -45,6 +45,8 @@ namespace GameServer
 				Account account = State.ByTicket(r["st"]);
 				return account == null ? Reply.Error(401, "Unauthorized") : Reply.PlainJson(Fields("userid", account.UserId.ToString()));
 			});
+			// The store's products of paid currency, for the store the form names.
+			Route(Host.Api, "/api/rest/payment/list", r => Reply.PlainJson(Fields("entry", State.Seed("payment_list"), "totalResult", State.Seed("payment_list").Count)));
 			Route(Host.Game, "/api/login/login.php", r =>
 			{
 				Account account = State.ByTicket(r["st"]);

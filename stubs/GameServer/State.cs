@@ -22,8 +22,8 @@ namespace GameServer
 		public readonly Dictionary<string, int> Pending = new Dictionary<string, int>();
 		/// <summary>The token a round's result is saved with, handed out just before.</summary>
 		public string Otp;
-		/// <summary>Lottery draws begun and not ended yet: the offer, the price and the cards drawn.</summary>
-		public readonly Dictionary<string, JsonData> Draws = new Dictionary<string, JsonData>();
+		/// <summary>Lottery draws and exchanges begun and not ended yet: what was bought and its price.</summary>
+		public readonly Dictionary<string, JsonData> Purchases = new Dictionary<string, JsonData>();
 		public JsonData this[string name] { get { return Data[name]; } }
 	}
 

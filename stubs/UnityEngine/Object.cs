@@ -194,7 +194,11 @@ namespace UnityEngine
 				foreach (Component c in go.components)
 					if (!c.destroyed && type.IsInstanceOfType(c)) return c;
 			}
-			return isPlaceholder ? GetComponent(type) : null;
+			if (!isPlaceholder) return null;
+			// An object shows one widget: a blank one asked for another finds it in a child.
+			if (Placeholders.IsWidget(type) && components.Any(c => !c.destroyed && Placeholders.IsWidget(c.GetType())))
+				return Placeholders.Make(type.Name, this).GetComponent(type);
+			return GetComponent(type);
 		}
 		public T GetComponentInChildren<T>() { return (T)(object)GetComponentInChildren(typeof(T)); }
 		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)

@@ -107,7 +107,7 @@ namespace UnityEngine
 		}
 
 		/// <summary>A blank object under the parent, as a scene holds one: its parts get blank contents.</summary>
-		public static GameObject Make(string name, GameObject parent) { return MakeObject(name, parent, false); }
+		public static GameObject Make(string name, GameObject parent) { return MakeObject(name, parent, parent != null && parent.isAsset); }
 
 		internal static Transform Child(GameObject parent, string name)
 		{
@@ -278,6 +278,13 @@ namespace UnityEngine
 			if (!type.IsAbstract) return type;
 			return type.Assembly.GetTypes().Where(t => type.IsAssignableFrom(t) && !t.IsAbstract && !t.IsGenericTypeDefinition)
 				.OrderBy(t => t.MetadataToken).FirstOrDefault();
+		}
+
+		/// <summary>The kit's widgets (labels, sprites, textures), of which an object holds one.</summary>
+		internal static bool IsWidget(Type type)
+		{
+			for (Type t = type; t != null; t = t.BaseType) if (t.Name == "UIWidget") return true;
+			return false;
 		}
 
 		/// <summary>A scene keeps its tweens switched off until the code plays them.</summary>

@@ -16,6 +16,14 @@ public class CardRuleTests : LoopTest
 		};
 	}
 
+	public override void Dispose()
+	{
+		// The next test starts as the app does, with no cards read yet.
+		TELDAZAUser.Cards = null;
+		TELDAZAUser.OwnCards = new List<BaseCard>();
+		base.Dispose();
+	}
+
 	static BaseCard Card(int uniq, string id, int lv)
 	{
 		return BaseCard.DictToObject(new Dictionary<string, object> { { "card_id", id }, { "card_uniq_id", uniq }, { "lv", lv } });
