@@ -115,7 +115,23 @@ namespace Player
 			Placeholders.RegisterPrefab("MyPageController.InformationPrefab", typeof(InformationController));
 			Placeholders.RegisterPrefab("MyPageController.NewsDetailsPrefab", typeof(NewsDetails));
 			Placeholders.RegisterPrefab("MyPageController.LoginBonusPrefab", typeof(LoginBonusInitialize));
-			Placeholders.RegisterPrefab("MyPageController.RankingPrefab", typeof(RankingPanel));
+			// A ranking's three tabs, each page holding its scroll view, the scroll view its grid, and
+			// the page its message label.
+			Placeholders.RegisterPrefab("MyPageController.RankingPrefab", panel =>
+			{
+				RankingPanel ranking = panel.AddComponent<RankingPanel>();
+				Nest(ranking.PlayLabel, ranking.WithSelfParent, ranking.RankingWithSelf, ranking.WithSelfGrid, ranking.Top10Parent, ranking.RankingTop10,
+					ranking.Top10Grid, ranking.RewardParent, ranking.RankingReward, ranking.RewardGrid);
+			});
+			Placeholders.RegisterPrefab("MyPageController.EventRankingTransitionPrefab", typeof(EventRankTransition));
+			Placeholders.RegisterPrefab("MyPageController.EventRankingPrefab", panel =>
+			{
+				EventRankingPanel ranking = panel.AddComponent<EventRankingPanel>();
+				Nest(ranking.PlayLabel, ranking.WithSelfParent, ranking.RankingWithSelf, ranking.WithSelfGrid, ranking.Top10Parent, ranking.RankingTop10,
+					ranking.Top10Grid, ranking.RewardParent, ranking.RankingReward, ranking.RewardGrid);
+			});
+			Placeholders.RegisterPrefab("OtherMenu2Controller.ContactPrefab", typeof(ContactController));
+			Placeholders.RegisterPrefab("ContactController.ContactResPrefab", typeof(ContactResController));
 			Placeholders.RegisterPrefab("MyPageController.ScenarioPrefab", typeof(ScenarioController));
 			// The stage's panel with its five item buttons, one for each item a round can use.
 			Placeholders.RegisterPrefab("MyPageController.StageStartPrefab", panel =>
@@ -186,6 +202,17 @@ namespace Player
 			}
 			foreach (GameObject hidden in movie.EffectParticle.Concat(movie.AlphaImage).Concat(new[] { movie.FrontBG, movie.Hand, movie.Alpha, movie.AlphaBG, movie.BigCard.gameObject }))
 				hidden.SetActive(false);
+		}
+
+		/// <summary>Each page (parent, scroll view, grid, three at a time) nested as the ranking prefab holds it.</summary>
+		static void Nest(UILabel[] messages, params GameObject[] pages)
+		{
+			for (int page = 0; page < pages.Length / 3; page++)
+			{
+				pages[page * 3 + 1].transform.parent = pages[page * 3].transform;
+				pages[page * 3 + 2].transform.parent = pages[page * 3 + 1].transform;
+				messages[page].transform.parent = pages[page * 3].transform;
+			}
 		}
 
 		/// <summary>The board's list of normal pieces to spawn, as the round's scene holds it: one kind,

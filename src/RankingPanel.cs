@@ -186,7 +186,7 @@ public class RankingPanel : SimpleSingleton<RankingPanel> {
         MyPageController.GetInstance.CloseDialog();
     }
 void HowToButtonClicked() {
-        TutorialDetail.CreateDialog(TutorialDetail.PageIndex.Ranking);
+        TutorialDetail.CreateDialog(TutorialDetail.PageIndex.Ranking, true);
         TELDAZASoundMaster.OK();
     }
 }

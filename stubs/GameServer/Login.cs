@@ -70,6 +70,7 @@ namespace GameServer
 		{
 			JsonData profile = JsonMapper.ToObject(account.Profile.ToJson());
 			profile["nickname"] = account.Nickname;
+			profile["message_count"] = Enumerable.Range(0, account["mail"].Count).Count(i => (string)account["mail"][i]["read"] == "0");
 			return profile;
 		}
 

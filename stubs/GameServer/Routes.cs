@@ -12,6 +12,7 @@ namespace GameServer
 			AddRoundRoutes();
 			AddCardRoutes();
 			AddGachaRoutes();
+			AddSocialRoutes();
 		}
 	}
 }

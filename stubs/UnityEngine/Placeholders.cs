@@ -193,9 +193,10 @@ namespace UnityEngine
 				// The project's own components are a scene's or prefab's controllers: a field finds the
 				// one in the same tree, or the scene's one, before a new one is made.
 				// The one of its kind, or the one named after the field when there are several.
-				List<Component> candidates = owner.transform.root.SelfAndDescendants().SelectMany(g => g.components)
-					.Concat(Object.FindObjectsOfType(type).Cast<Component>())
-					.Where(c => !c.destroyed && type.IsInstanceOfType(c)).Distinct().ToList();
+				// A part the running code finds on a copied object belongs to that copy, or to what holds it.
+				IEnumerable<Component> near = Found ? owner.transform.SelfAndDescendants().Concat(Ancestors(owner)).SelectMany(g => g.components)
+					: owner.transform.root.SelfAndDescendants().SelectMany(g => g.components).Concat(Object.FindObjectsOfType(type).Cast<Component>());
+				List<Component> candidates = near.Where(c => !c.destroyed && type.IsInstanceOfType(c)).Distinct().ToList();
 				Component named = candidates.FirstOrDefault(c => string.Equals(c.gameObject.name, fieldName, StringComparison.OrdinalIgnoreCase));
 				if (named != null) return named;
 				if (candidates.Count == 1) return candidates[0];
@@ -219,6 +220,11 @@ namespace UnityEngine
 			else if (type != typeof(GameObject)) made = go.AddComponent(type);
 			if (share) shared[key] = made;
 			return made;
+		}
+
+		static IEnumerable<GameObject> Ancestors(GameObject go)
+		{
+			for (Transform t = go.transform.parentTransform; t != null; t = t.parentTransform) yield return t.gameObject;
 		}
 
 		/// <summary>An object two owners refer to sits under the closest object they both sit under.</summary>

@@ -6,6 +6,9 @@ using Xunit;
 
 public class CardRuleTests : LoopTest
 {
+	readonly Dictionary<string, Dictionary<string, string>> cardsBefore = TELDAZAUser.Cards;
+	readonly List<BaseCard> ownedBefore = TELDAZAUser.OwnCards;
+
 	public CardRuleTests()
 	{
 		TELDAZAUser.Cards = new Dictionary<string, Dictionary<string, string>>
@@ -18,9 +21,9 @@ public class CardRuleTests : LoopTest
 
 	public override void Dispose()
 	{
-		// The next test starts as the app does, with no cards read yet.
-		TELDAZAUser.Cards = null;
-		TELDAZAUser.OwnCards = new List<BaseCard>();
+		// The app reads its card table once a run: the next test finds it as it was.
+		TELDAZAUser.Cards = cardsBefore;
+		TELDAZAUser.OwnCards = ownedBefore;
 		base.Dispose();
 	}
 

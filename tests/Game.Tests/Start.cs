@@ -79,13 +79,16 @@ public sealed class Start : IDisposable
 		return start;
 	}
 
-	/// <summary>Sets a number in the player's profile on the server, between two starts.</summary>
-	public void SetProfile(string field, int value)
+	/// <summary>Changes the player's data on the server, between two starts.</summary>
+	public void Change(Action<JsonData> data)
 	{
 		JsonData state = JsonMapper.ToObject(File.ReadAllText(ServerStateFile));
-		state["accounts"][0]["data"]["user"][field] = value;
+		data(state["accounts"][0]["data"]);
 		File.WriteAllText(ServerStateFile, state.ToJson());
 	}
+
+	/// <summary>Sets a number in the player's profile on the server, between two starts.</summary>
+	public void SetProfile(string field, int value) { Change(data => data["user"][field] = value); }
 
 	/// <summary>How many times the text was printed.</summary>
 	public static int Count(string output, string text)
