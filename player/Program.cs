@@ -146,6 +146,16 @@ namespace Player
 			});
 			Placeholders.RegisterPrefab("MyPageController.ScenarioEndPrefab", typeof(ScenarioEndController));
 			// The result shows a flower, switched off until the score reaches it, for each of the three ranks.
+			// The tutorial reward shows a label and an icon for each of the two rewards it is given.
+			Placeholders.RegisterPrefab("MyPageController.TutorialRewardPrefab", panel =>
+			{
+				TutorialRewardDialog dialog = panel.AddComponent<TutorialRewardDialog>();
+				for (int i = 0; i < 2; i++)
+				{
+					dialog.ItemLabel.Add(Placeholders.Make("ItemLabel" + i, panel).AddComponent<UILabel>());
+					dialog.ItemSprite.Add(Placeholders.Make("ItemSprite" + i, panel).AddComponent<UISprite>());
+				}
+			});
 			Placeholders.RegisterPrefab("Top2D.ResultPrefab", panel =>
 			{
 				ResultPanel result = panel.AddComponent<ResultPanel>();

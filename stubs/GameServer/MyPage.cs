@@ -26,10 +26,15 @@ namespace GameServer
 			Route(Host.Game, "/api/login/getInformation.php", r => Reply.Json(Success(State.Seed("topics"))));
 			Route(Host.Game, "/api/story/getEventList.php", r => Reply.Json(Success(State.Seed("events"))));
 			Route(Host.Game, "/api/login/getLoginBonus.php", LoginBonus);
+			// The first round's how-to pages, once read (the low three bits count them), earn the
+			// rewards of data/tutorial_reward.json.
 			Route(Host.Game, "/api/game/saveTutorial.php", r =>
 			{
+				bool firstRoundRead = ((int)r.Account.Profile["tutorial"] & 7) == 0 && (r.Int("tutorial") & 7) >= 1;
 				r.Account.Profile["tutorial"] = r.Int("tutorial");
-				return Reply.Json(Success(Fields("reward", Array())));
+				JsonData rewards = firstRoundRead ? State.Seed("tutorial_reward") : Array();
+				foreach (JsonData reward in Rows(rewards)) Give(r.Account, (string)reward["item_id"], (int)reward["count"]);
+				return Reply.Json(Success(Fields("reward", rewards)));
 			});
 		}
 

@@ -9,9 +9,11 @@ public class MyPageTests
 	{
 		using (var start = new Start())
 		{
-			string first = start.Run(Start.SignUp("Hanako") + "\nscreen\ncall TutorialDetail.CloseButtonClicked\nwait 2", "2026-12-14");
-			Assert.Contains("Message text=\"TUTORIAL_TEXT_11\"", Start.Screen(first, 0));
+			// A new player's my page goes straight into the first quest's story.
+			string first = start.Run(Start.SignUp("Hanako") + "\nscreen", "2026-12-14");
+			Assert.Contains("TextLable text=\"The festival starts tonight!\"", Start.Screen(first, 0));
 			Assert.Contains("LabelCrystal text=\"5\"", Start.Screen(first, 0));
+			start.SetProfile("tutorial", 0x41);
 
 			// The first bonus ever is taken but not shown; the topics open one after the other, and the
 			// first is marked not to open again.

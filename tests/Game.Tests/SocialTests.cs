@@ -30,7 +30,7 @@ public class SocialTests
 	{
 		using (Start start = Start.SignedUp())
 		{
-			start.Change(data => data["quests"]["qt_010001"] = JsonMapper.ToObject("{\"status\": 5, \"best_score\": 5000, \"best_combos\": 7, \"best_piece\": 42}"));
+			start.Change(data => data["quests"]["qt_100101"] = JsonMapper.ToObject("{\"status\": 5, \"best_score\": 5000, \"best_combos\": 7, \"best_piece\": 42}"));
 			string output = start.Run(Start.ToMyPage + "call MyPageController.RankingButtonClicked\nwait 3\ncall EventRankTransition.NormalRankingButtonClick\nwait 3\nscreen\n" +
 				"call RankingPanel.TabButtonClicked 1\nwait 1\nscreen\ncall RankingPanel.TabButtonClicked 2\nwait 1\nscreen\n" +
 				"call RankingPanel.CloseButtonClicked\nwait 1\ncall MyPageController.RankingButtonClicked\nwait 3\ncall EventRankTransition.EventRankingButtonClick\nwait 3\n" +

@@ -71,11 +71,15 @@ public sealed class Start : IDisposable
 	/// <summary>A returning player's start up to my page, past the two news pages it opens on.</summary>
 	public const string ToMyPage = Again + "call NewsDetails.CloseButtonClick\nwait 2\ncall NewsDetails.CloseButtonClick\nwait 2\n";
 
-	/// <summary>A player who signed up as Hanako on the test day and closed my page's first how-to page.</summary>
+	/// <summary>
+	/// A player who signed up as Hanako on the test day and has read the first round's and my page's
+	/// how-to pages (tutorial steps 1 and 0x40), so my page opens as usual.
+	/// </summary>
 	public static Start SignedUp()
 	{
 		var start = new Start();
-		start.Run(SignUp("Hanako") + "\ncall TutorialDetail.CloseButtonClicked\nwait 2", "2026-12-14");
+		start.Run(SignUp("Hanako"), "2026-12-14");
+		start.SetProfile("tutorial", 0x41);
 		return start;
 	}
 
