@@ -107,9 +107,17 @@ namespace Player
 			Placeholders.RegisterPrefab("MyPageController.GachaPrefab", typeof(GachaController));
 			Placeholders.RegisterPrefab("MyPageController.ShopPrefab", typeof(MypageShopController));
 			Placeholders.RegisterPrefab("MyPageController.OptionMenuPrefab", typeof(OtherMenu2Controller));
-			Placeholders.RegisterPrefab("OtherMenu2Controller.OtherMenuDetailPrefab", typeof(OtherMenuDetailController));
-			Placeholders.RegisterPrefab("NarukoInformationy.OtherMenuDetailPrefab", typeof(OtherMenuDetailController));
-			Placeholders.RegisterPrefab("HowToPlayController.OtherMenuDetailPrefab", typeof(OtherMenuDetailController));
+			// The help menu's nickname dialog is the title's input dialog without the title's selection
+			// panel and initializer, which it has only on the title.
+			Action<GameObject> help = menu =>
+			{
+				InputDialog nickname = menu.AddComponent<OtherMenuDetailController>().NameChangeDialog.AddComponent<InputDialog>();
+				UnityEngine.Object.DestroyImmediate(nickname.OnlineInitializeObj.gameObject);
+				UnityEngine.Object.DestroyImmediate(nickname.SelectPanel);
+			};
+			Placeholders.RegisterPrefab("OtherMenu2Controller.OtherMenuDetailPrefab", help);
+			Placeholders.RegisterPrefab("NarukoInformationy.OtherMenuDetailPrefab", help);
+			Placeholders.RegisterPrefab("HowToPlayController.OtherMenuDetailPrefab", help);
 			Placeholders.RegisterPrefab("OtherMenuDetailController.NarukoInformationyPrefab", typeof(NarukoInformationy));
 			Placeholders.RegisterPrefab("MyPageController.MailDialogPrefab", typeof(MailController));
 			Placeholders.RegisterPrefab("MyPageController.InformationPrefab", typeof(InformationController));
@@ -131,6 +139,10 @@ namespace Player
 					ranking.Top10Grid, ranking.RewardParent, ranking.RankingReward, ranking.RewardGrid);
 			});
 			Placeholders.RegisterPrefab("OtherMenu2Controller.ContactPrefab", typeof(ContactController));
+			Placeholders.RegisterPrefab("OtherMenu2Controller.SerialInputPrefab", typeof(SerialInputController));
+			Placeholders.RegisterPrefab("OtherMenuDetailController.HowToPlayPrefab", typeof(HowToPlayController));
+			Placeholders.RegisterPrefab("TutorialDetail.HowToPlayPrefab", typeof(HowToPlayController));
+			Placeholders.RegisterPrefab("OtherMenuDetailController.TransferCodeDialogPrefab", typeof(TransferCodeDialog));
 			Placeholders.RegisterPrefab("ContactController.ContactResPrefab", typeof(ContactResController));
 			Placeholders.RegisterPrefab("MyPageController.ScenarioPrefab", typeof(ScenarioController));
 			// The stage's panel with its five item buttons, one for each item a round can use.

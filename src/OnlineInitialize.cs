@@ -368,7 +368,7 @@ public class OnlineInitialize : LannoVelInitialize
 		InputDialog.InputDialogOpen (
 			"TransferCode_Title", "Label_InputTransferCode", "Label_InputTransferCode2",
 			()=> TransferCodeConfirmClicked(),
-			()=> tapToStartClicked = false,
+			()=> status = Status.TransferCodeCanceled,
 			16);
 	}
 	

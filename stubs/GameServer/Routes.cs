@@ -13,6 +13,7 @@ namespace GameServer
 			AddCardRoutes();
 			AddGachaRoutes();
 			AddSocialRoutes();
+			AddAccountRoutes();
 		}
 	}
 }

@@ -36,7 +36,8 @@ namespace GameServer
 		readonly Random random = new Random(7);
 		int nextUserId = 100001;
 
-		/// <summary>When set, every game-server call answers it (code 100 with its title and message).</summary>
+		/// <summary>When set, every game-server call answers it (code 100 with its title and message); the
+		/// state file's "maintenance" sets it, as the operators would.</summary>
 		public JsonData Maintenance;
 
 		/// <summary>The server's day, for the daily login bonus: GAMESERVER_DATE (yyyy-MM-dd) when set, else today.</summary>
@@ -66,6 +67,7 @@ namespace GameServer
 			if (!File.Exists(StateFile)) return;
 			JsonData saved = JsonMapper.ToObject(File.ReadAllText(StateFile));
 			nextUserId = (int)saved["next_user_id"];
+			if (saved.Keys.Contains("maintenance")) Maintenance = saved["maintenance"];
 			foreach (JsonData a in saved["accounts"])
 			{
 				var account = new Account { UserId = (int)a["user_id"], Password = (string)a["password"], Nickname = (string)a["nickname"] };
@@ -80,6 +82,7 @@ namespace GameServer
 		{
 			var saved = new JsonData();
 			saved["next_user_id"] = nextUserId;
+			if (Maintenance != null) saved["maintenance"] = Maintenance;
 			saved["accounts"] = new JsonData();
 			saved["accounts"].SetJsonType(JsonType.Array);
 			foreach (Account account in accounts.Values)
@@ -139,6 +142,8 @@ namespace GameServer
 		}
 
 		public void Remove(Account account) { accounts.Remove(account.UserId); }
+
+		public IEnumerable<Account> Accounts { get { return accounts.Values; } }
 
 		public string IssueTicket(Account account)
 		{

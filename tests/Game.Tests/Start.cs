@@ -16,7 +16,9 @@ public sealed class Start : IDisposable
 
 	public Start() { Directory.CreateDirectory(folder); }
 
-	public string Prefs { get { return Path.Combine(folder, "prefs.txt"); } }
+	/// <summary>Which of the player's devices runs: each keeps its own PlayerPrefs file.</summary>
+	public string Device = "phone";
+	public string Prefs { get { return Path.Combine(folder, Device + ".prefs.txt"); } }
 	public string ServerStateFile { get { return Path.Combine(folder, "server.json"); } }
 
 	/// <summary>Runs the commands (one a line) from a fresh process, on the server's day when given,
