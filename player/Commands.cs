@@ -73,7 +73,14 @@ namespace Player
 			GameObject target = Find(parts[0]);
 			if (target == null) { output.WriteLine("no active object named " + parts[0]); return; }
 			target.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
-			if (parts.Length > 1) EngineLoop.Run(float.Parse(parts[1], CultureInfo.InvariantCulture));
+			if (parts.Length > 1)
+			{
+				// A long press holds the finger down where the object is.
+				Vector3 point = Camera.main != null ? Camera.main.WorldToScreenPoint(target.transform.position) : Vector3.zero;
+				Input.SetPointer(point, true);
+				EngineLoop.Run(float.Parse(parts[1], CultureInfo.InvariantCulture));
+				Input.SetPointer(point, false);
+			}
 			target.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
 			target.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 			Step();
@@ -92,7 +99,8 @@ namespace Player
 			int dot = parts[0].LastIndexOf('.');
 			if (dot < 0) { output.WriteLine("call Type.Method [arg]"); return; }
 			string typeName = parts[0].Substring(0, dot), methodName = parts[0].Substring(dot + 1);
-			System.Type type = typeof(MyPageController).Assembly.GetType(typeName) ?? typeof(UIWidget).Assembly.GetType(typeName);
+			System.Type type = typeof(MyPageController).Assembly.GetType(typeName) ?? typeof(UIWidget).Assembly.GetType(typeName)
+				?? typeof(GameObject).Assembly.GetType("UnityEngine." + typeName);
 			if (type == null) { output.WriteLine("no type " + typeName); return; }
 			int given = parts.Length > 1 ? 1 : 0;
 			MethodInfo method = null;

@@ -69,6 +69,7 @@ namespace Player
 		{
 			Type[] camera = Root(typeof(UIRoot), typeof(UIPanel), typeof(Camera), typeof(UICamera));
 			EngineLoop.RegisterScene("Title",
+				Root(typeof(DebugMenu)),
 				Root(typeof(GoogleAnalytics)),
 				Root(typeof(OnlineConstants)),
 				Root(typeof(OnlineInitialize), typeof(LannoVel)),
@@ -79,7 +80,9 @@ namespace Player
 			EngineLoop.RegisterScene("Main", Root(typeof(PhaseManager)), Root(typeof(Board)), Root(typeof(UIManager)), Root(typeof(PuzzleUIManager)),
 				Root(typeof(TimeManager)), Root(typeof(ScoreManager)), Root(typeof(CharacterSkillManager)), Root(typeof(FeverController)),
 				Root(typeof(ScoreUpSkillTimeManager)), Root(typeof(InputController)), Root(typeof(SkillCutInEffect)), Root(typeof(BonusCutInEffect)),
-				Root(typeof(Top2D)), Root(typeof(SelectionLineController)), Root(typeof(TimerUI)), Root(typeof(MenuButton)), camera);
+				Root(typeof(Top2D)), Root(typeof(SelectionLineController)), Root(typeof(TimerUI)), Root(typeof(MenuButton)), Root(typeof(DebugSkillMenu)), camera);
+			// The server test screen, a scene of its own the makers load by hand.
+			EngineLoop.RegisterScene("GameServerKJTest", Root(typeof(GameServerKJTest)), camera);
 			EngineLoop.RegisterScene("GachaMovie", Root(typeof(GachaMovieController)), camera);
 			EngineLoop.RegisterScene("Maintenance", Root(typeof(Maintenance)), camera);
 

@@ -50,6 +50,9 @@ public class DebugMenu : MonoBehaviour {
 
 		TitleStyle.fontStyle = FontStyle.Bold;
 		TitleStyle.normal.textColor = Color.white;
+		// The log is handed to the console panel.
+		Application.RegisterLogCallback((text, stackTrace, type) => ConsoleWatcher.AddLog(text, type == LogType.Log ? ConsoleWatcher.LogMessageMode.None
+			: type == LogType.Warning ? ConsoleWatcher.LogMessageMode.Warning : ConsoleWatcher.LogMessageMode.Error));
 	}
 
 	private void Start()

@@ -49,18 +49,20 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static bool isDebugBuild { get { return true; } }
-		static void Write(string prefix, object message)
+		static void Write(string prefix, object message, LogType type = LogType.Log)
 		{
-			Console.Out.WriteLine(prefix + (message == null ? "Null" : message.ToString()));
+			string text = message == null ? "Null" : message.ToString();
+			Console.Out.WriteLine(prefix + text);
 			Console.Out.Flush();
+			if (Application.logCallback != null) Application.logCallback(text, string.Empty, type);
 		}
 		public static void Log(object message) { Write(string.Empty, message); }
 		public static void Log(object message, Object context) { Log(message); }
-		public static void LogWarning(object message) { Write("Warning: ", message); }
+		public static void LogWarning(object message) { Write("Warning: ", message, LogType.Warning); }
 		public static void LogWarning(object message, Object context) { LogWarning(message); }
-		public static void LogError(object message) { Write("Error: ", message); }
+		public static void LogError(object message) { Write("Error: ", message, LogType.Error); }
 		public static void LogError(object message, Object context) { LogError(message); }
-		public static void LogException(Exception e) { Write(string.Empty, e.GetType().Name + ": " + e.Message + "\n" + e.StackTrace); }
+		public static void LogException(Exception e) { Write(string.Empty, e.GetType().Name + ": " + e.Message + "\n" + e.StackTrace, LogType.Exception); }
 		public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
 		public static void Break() { }
 		public static void DrawLine(Vector3 a, Vector3 b, Color c) { }
@@ -144,8 +146,14 @@ namespace UnityEngine
 		public static string GetString(string key, string defaultValue) { object v; return Values.TryGetValue(key, out v) && v is string ? (string)v : defaultValue; }
 	}
 
+	public enum LogType { Error, Assert, Warning, Log, Exception }
+
 	public static class Application
 	{
+		public delegate void LogCallback(string condition, string stackTrace, LogType type);
+		internal static LogCallback logCallback;
+		/// <summary>The one handler that every Debug.Log line is also handed to.</summary>
+		public static void RegisterLogCallback(LogCallback handler) { logCallback = handler; }
 		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
 		public static bool isPlaying { get { return true; } }
 		public static bool isEditor { get { return false; } }
