@@ -8,7 +8,7 @@ using UnityEngine;
 /// <summary>
 /// The round's scene loaded on its own, as GameLoading loads it with no quest chosen, on a map the
 /// test draws: one string a column, from line 0 up, a letter a cell (n naru, y yaya, h hana,
-/// t tami, m machi, a apple, b buddha, l a firework that clears its column).
+/// t tami, m machi, a apple, b buddha; fireworks: l clears its column, s splits, d a ring).
 /// </summary>
 public abstract class RoundTest : LoopTest
 {
@@ -19,7 +19,7 @@ public abstract class RoundTest : LoopTest
 	{
 		{ 'n', new[] { 247, 123, 200 } }, { 'y', new[] { 217, 90, 122 } }, { 'h', new[] { 129, 209, 255 } },
 		{ 't', new[] { 68, 104, 216 } }, { 'm', new[] { 255, 184, 76 } }, { 'a', new[] { 255, 0, 0 } },
-		{ 'b', new[] { 0, 0, 0 } }, { 'l', new[] { 255, 255, 0 } },
+		{ 'b', new[] { 0, 0, 0 } }, { 'l', new[] { 255, 255, 0 } }, { 's', new[] { 0, 255, 255 } }, { 'd', new[] { 0, 191, 191 } },
 	};
 
 	protected static Board Board { get { return SimpleSingleton<Board>.GetInstance; } }

@@ -61,6 +61,23 @@ public class RoundRuleTests : RoundTest
 		Assert.DoesNotContain(Board.HexBoard.SelectMany(c => c), piece => piece != null && piece.GetComponent<Hex>() is Hanabi);
 	}
 
+	[Theory]
+	[InlineData('l', 5)]
+	[InlineData('s', 6)]
+	[InlineData('d', 17)]
+	public void AFireworkGoingOffAtTheFeversEndClearsItsPattern(char firework, int cleared)
+	{
+		// Column 3 is odd, so the patterns take their odd-column offsets around line 2: the rest of
+		// the column, the six split points, the seventeen ring cells on the board. Only normal
+		// pieces count as cleared, so the firework itself does not.
+		StartRound(Naru, Yaya, Hana, "tt" + firework + "ttt", Machi, Naru, Yaya);
+		FeverController fever = SimpleSingleton<FeverController>.GetInstance;
+
+		fever.AddFeverPoint(fever.PointForFever);
+		Wait(14);
+		Assert.Equal(cleared, PlayInformation.total_piece);
+	}
+
 	[Fact]
 	public void AnAppleCracksOnTheFirstChainBesideItAndGoesOnTheSecond()
 	{
