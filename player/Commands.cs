@@ -156,28 +156,29 @@ namespace Player
 		/// <summary>Press on the first object, move through the others, release on the last.</summary>
 		void Drag(string[] names)
 		{
-			var points = new List<Vector3>();
+			var objects = new List<GameObject>();
 			foreach (string name in names)
 			{
 				GameObject go = Find(name);
 				if (go == null) { output.WriteLine("no active object named " + name); return; }
-				points.Add(Camera.main.WorldToScreenPoint(go.transform.position));
+				objects.Add(go);
 			}
 			// A kit's drag-and-drop item is dragged as the kit's camera drags it: onto each object in turn.
-			GameObject item = Find(names[0]);
+			GameObject item = objects[0];
 			if (item.GetComponents<UIDragDropItem>().Length > 0)
 			{
 				item.SendMessage("OnDragStart", SendMessageOptions.DontRequireReceiver);
 				Step();
-				foreach (string name in names.Skip(1))
+				foreach (GameObject target in objects.Skip(1))
 				{
-					item.SendMessage("OnDrag", (Vector2)(Find(name).transform.position - item.transform.position), SendMessageOptions.DontRequireReceiver);
+					item.SendMessage("OnDrag", (Vector2)(target.transform.position - item.transform.position), SendMessageOptions.DontRequireReceiver);
 					Step();
 				}
 				item.SendMessage("OnDragEnd", SendMessageOptions.DontRequireReceiver);
 				Step();
 				return;
 			}
+			List<Vector3> points = objects.Select(go => Camera.main.WorldToScreenPoint(go.transform.position)).ToList();
 			foreach (Vector3 p in points)
 			{
 				Input.SetPointer(p, true);

@@ -19,7 +19,7 @@ namespace GameServer
 				{
 					JsonData row = Copy(offer);
 					row.Remove("cards");
-					row["count_price"][0]["user_gacha_count"] = Rows(r.Account["gachas"]).Count(g => (string)g == (string)offer["gacha_id"]);
+					row["count_price"][0]["user_gacha_count"] = RowsBought(r.Account, offer);
 					list.Add(row);
 				}
 				return Reply.Json(Success(list));
@@ -37,10 +37,7 @@ namespace GameServer
 				{
 					string cardId = Draw(offer["cards"]);
 					bool held = Rows(r.Account["cards"]).Any(c => (string)c["card_id"] == cardId) || Rows(drawn).Any(d => (string)d == cardId);
-					JsonData card = Fields("card_id", cardId, "lv", 1, "new1", held ? 0 : 1, "new2", held ? 0 : 1);
-					JsonData row = Rows(State.Seed("tables/card")).First(c => (string)c["card_id"] == cardId);
-					foreach (string key in new[] { "card_piece", "card_bright", "card_bright_bonus" }) card[key] = row[key];
-					cards.Add(card);
+					cards.Add(WithTableTraits(Fields("card_id", cardId, "lv", 1, "new1", held ? 0 : 1, "new2", held ? 0 : 1)));
 					drawn.Add(cardId);
 				}
 				string purchase = State.NewToken();
@@ -76,11 +73,17 @@ namespace GameServer
 			});
 		}
 
+		/// <summary>How many rows of the offer the player has bought.</summary>
+		static int RowsBought(Account account, JsonData offer)
+		{
+			return Rows(account["gachas"]).Count(g => (string)g == (string)offer["gacha_id"]);
+		}
+
 		/// <summary>The price of an offer's row: its first, its second, then its usual one.</summary>
 		static int RowPrice(Account account, JsonData offer, string currency)
 		{
 			JsonData prices = offer["count_price"][0];
-			int rows = Rows(account["gachas"]).Count(g => (string)g == (string)offer["gacha_id"]);
+			int rows = RowsBought(account, offer);
 			string key = rows == 0 ? currency + "_1st_price" : rows == 1 ? currency + "_2nd_price" : currency;
 			return int.Parse((string)prices[prices.Keys.Contains(key) ? key : currency]);
 		}
@@ -102,7 +105,7 @@ namespace GameServer
 		/// </summary>
 		int Fuse(Account account, JsonData owned)
 		{
-			JsonData row = Rows(State.Seed("tables/card")).First(c => (string)c["card_id"] == (string)owned["card_id"]);
+			JsonData row = CardRow((string)owned["card_id"]);
 			var levels = Rows(State.Seed("tables/cardexp")).Where(l => (int)l["rare"] == (int)row["rare"]).ToList();
 			int lv = (int)owned["lv"];
 			if (lv >= levels.Max(l => (int)l["lv"]))

@@ -47,17 +47,17 @@ namespace GameServer
 				int price = r.Int("item_unit_price", -1);
 				if (price < 0 || (int)r.Account.Profile["money"] < price) return Reply.Json(Failure(ParameterError));
 				string purchase = State.NewToken();
-				r.Account.Pending[purchase] = price;
+				r.Account.Purchases[purchase] = Fields("money", price);
 				return Reply.Json(Success(Fields("purchase_id", purchase)));
 			});
 			Route(Host.Game, "/api/payment/consumeMoney_end.php", r =>
 			{
 				string purchase = r["purchase_id"] ?? r["id"];
-				int price;
-				if (purchase == null || !r.Account.Pending.TryGetValue(purchase, out price) || (int)r.Account.Profile["money"] < price)
+				JsonData spending;
+				if (purchase == null || !r.Account.Purchases.TryGetValue(purchase, out spending) || (int)r.Account.Profile["money"] < (int)spending["money"])
 					return Reply.Json(Failure(ParameterError));
-				r.Account.Pending.Remove(purchase);
-				Spend(r.Account.Profile, price);
+				r.Account.Purchases.Remove(purchase);
+				Spend(r.Account.Profile, (int)spending["money"]);
 				return Reply.Json(Success(Fields("money", (int)r.Account.Profile["money"])));
 			});
 			Route(Host.Game, "/api/payment/getUserMoney.php", r => Reply.Json(Success(Fields("money", (int)r.Account.Profile["money"],

@@ -91,11 +91,19 @@ namespace GameServer
 			JsonData cards = account["cards"];
 			int next = 1;
 			for (int i = 0; i < cards.Count; i++) next = Math.Max(next, (int)cards[i]["card_uniq_id"] + 1);
-			JsonData card = Fields("card_uniq_id", next, "card_id", cardId, "lv", 1, "exp", 0, "new1", 1, "new2", 1, "protected", 0);
-			// Its skill gauge and brightness, as the card table gives them.
-			JsonData row = Rows(State.Seed("tables/card")).First(c => (string)c["card_id"] == cardId);
-			foreach (string key in new[] { "card_piece", "card_bright", "card_bright_bonus" }) card[key] = row[key];
+			JsonData card = WithTableTraits(Fields("card_uniq_id", next, "card_id", cardId, "lv", 1, "exp", 0, "new1", 1, "new2", 1, "protected", 0));
 			cards.Add(card);
+			return card;
+		}
+
+		/// <summary>The card table's row of a card.</summary>
+		JsonData CardRow(string cardId) { return Rows(State.Seed("tables/card")).First(c => (string)c["card_id"] == cardId); }
+
+		/// <summary>The card with its skill gauge and brightness, as the card table gives them.</summary>
+		JsonData WithTableTraits(JsonData card)
+		{
+			JsonData row = CardRow((string)card["card_id"]);
+			foreach (string key in new[] { "card_piece", "card_bright", "card_bright_bonus" }) card[key] = row[key];
 			return card;
 		}
 	}

@@ -18,11 +18,9 @@ namespace GameServer
 		/// profile game/load.php sends), "cards", "decks", "characters", "shop_items", "mail"…</summary>
 		public readonly Dictionary<string, JsonData> Data = new Dictionary<string, JsonData>();
 		public JsonData Profile { get { return Data["user"]; } }
-		/// <summary>Two-step purchases begun and not ended yet: id and price.</summary>
-		public readonly Dictionary<string, int> Pending = new Dictionary<string, int>();
 		/// <summary>The token a round's result is saved with, handed out just before.</summary>
 		public string Otp;
-		/// <summary>Lottery draws and exchanges begun and not ended yet: what was bought and its price.</summary>
+		/// <summary>Two-step purchases (spending, lottery draws, exchanges) begun and not ended yet: what was bought and its price.</summary>
 		public readonly Dictionary<string, JsonData> Purchases = new Dictionary<string, JsonData>();
 		public JsonData this[string name] { get { return Data[name]; } }
 	}

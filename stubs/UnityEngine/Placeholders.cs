@@ -287,16 +287,15 @@ namespace UnityEngine
 		}
 
 		/// <summary>The kit's widgets (labels, sprites, textures), of which an object holds one.</summary>
-		internal static bool IsWidget(Type type)
-		{
-			for (Type t = type; t != null; t = t.BaseType) if (t.Name == "UIWidget") return true;
-			return false;
-		}
+		internal static bool IsWidget(Type type) { return IsKit(type, "UIWidget"); }
 
 		/// <summary>A scene keeps its tweens switched off until the code plays them.</summary>
-		internal static bool StartsDisabled(Type type)
+		internal static bool StartsDisabled(Type type) { return IsKit(type, "UITweener"); }
+
+		/// <summary>Whether the type is or derives from the kit's class of that name (the kit is in another assembly).</summary>
+		static bool IsKit(Type type, string kitClass)
 		{
-			for (Type t = type; t != null; t = t.BaseType) if (t.Name == "UITweener") return true;
+			for (Type t = type; t != null; t = t.BaseType) if (t.Name == kitClass) return true;
 			return false;
 		}
 
