@@ -38,6 +38,14 @@ namespace GameServer
 		/// state file's "maintenance" sets it, as the operators would.</summary>
 		public JsonData Maintenance;
 
+		/// <summary>Takes the "maintenance" entry from the state file as it stands: there, maintenance is on; gone, it is lifted.</summary>
+		public void ReadMaintenance()
+		{
+			if (!File.Exists(StateFile)) return;
+			JsonData saved = JsonMapper.ToObject(File.ReadAllText(StateFile));
+			Maintenance = saved.Keys.Contains("maintenance") ? saved["maintenance"] : null;
+		}
+
 		/// <summary>The server's day, for the daily login bonus: GAMESERVER_DATE (yyyy-MM-dd) when set, else today.</summary>
 		public DateTime Today
 		{
@@ -65,7 +73,6 @@ namespace GameServer
 			if (!File.Exists(StateFile)) return;
 			JsonData saved = JsonMapper.ToObject(File.ReadAllText(StateFile));
 			nextUserId = (int)saved["next_user_id"];
-			if (saved.Keys.Contains("maintenance")) Maintenance = saved["maintenance"];
 			foreach (JsonData a in saved["accounts"])
 			{
 				var account = new Account { UserId = (int)a["user_id"], Password = (string)a["password"], Nickname = (string)a["nickname"] };

@@ -93,13 +93,29 @@ public class MaintenanceTests : InProcessStart
 	public void DuringMaintenanceItsSceneShowsAndWhenItEndsTheTitleComesBack()
 	{
 		Run(Start.SignUp("Hanako").Split('\n'));
-		Player.Boot.Server.State.Maintenance = JsonMapper.ToObject("{\"result\": false, \"code\": 100, \"title_jp\": \"Maintenance\", \"message_jp\": \"Back at noon.\"}");
-		Run("call MyPageController.MailButtonClick", "wait 3", "screen");
+		string file = System.Environment.GetEnvironmentVariable("GAMESERVER_STATE_FILE");
+		JsonData state = JsonMapper.ToObject(File.ReadAllText(file));
+		state["maintenance"] = JsonMapper.ToObject("{\"result\": false, \"code\": 100, \"title_jp\": \"Maintenance\", \"message_jp\": \"Back at noon.\"}");
+		File.WriteAllText(file, state.ToJson());
+
+		// A returning player's start while the server is under maintenance.
+		Player.Boot.Stop();
+		UnityEngine.EngineLoop.Reset();
+		TELDAZAUser.User = null;
+		Player.Boot.Start();
+		Run(Start.Again.Split('\n'));
+		Run("screen");
 		Assert.Contains("[scene] Maintenance", Output.ToString());
+		Assert.Contains("MaintenanceTitleLabel text=\"Maintenance\"", Output.ToString());
 		Assert.Contains("MaintenanceContentLabel text=\"Back at noon.\"", Output.ToString());
 
-		Player.Boot.Server.State.Maintenance = null;
+		// The operators take the entry out while the game runs.
+		state = JsonMapper.ToObject(File.ReadAllText(file));
+		((System.Collections.IDictionary)state).Remove("maintenance");
+		File.WriteAllText(file, state.ToJson());
 		Run("wait 125");
 		Assert.EndsWith("[scene] Title", Output.ToString().TrimEnd().Split('\n').Where(l => l.StartsWith("[scene]")).Last());
+		Run(Start.Again.Split('\n'));
+		Assert.EndsWith("[scene] MyPage", Output.ToString().TrimEnd().Split('\n').Where(l => l.StartsWith("[scene]")).Last());
 	}
 }
