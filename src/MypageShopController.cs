@@ -1,3 +1,5 @@
+using System.Collections;
+using System.Collections.Generic;
 using UnityEngine;
 
 public class MypageShopController : MonoBehaviour
@@ -62,12 +64,26 @@ public class MypageShopController : MonoBehaviour
 
 	void StaminaYes()
 	{
-
+		TELDAZAUser.BuyStaminaYes(UICamera.mainCamera.gameObject);
 	}
 	
 	void ExtendYes()
 	{
+		Dictionary<string, string> item = TELDAZAUser.ItemShops[BaseUserItemShop.item_deck_id];
+		int naruko_cost = item.ContainsKey("money") ? int.Parse(item["money"]) : 0;
+		if (TELDAZAUser.CheckMoney(naruko_cost, UICamera.mainCamera.gameObject))
+		{
+			StartCoroutine(ExtendRoutine());
+		}
+	}
 
+	IEnumerator ExtendRoutine()
+	{
+		CommunicatingPanel.SetPanelActive(true);
+		yield return StartCoroutine(BaseUserItemShop.BuyRoutine(BaseUserItemShop.item_deck_id, 1));
+		yield return StartCoroutine(BaseUserItemShop.GetUserItemsRoutine());
+		yield return StartCoroutine(TELDAZAUser.GetAllUserDeckRoutine());
+		CommunicatingPanel.SetPanelActive(false);
 	}
 
 

@@ -47,5 +47,20 @@ namespace GameServer
 				return Reply.Json(Success(Fields("submoney", (int)user["submoney"], "character", chara)));
 			});
 		}
+
+		/// <summary>One more deck each, up to the Deck_Max_Count setting, holding the main deck's cards
+		/// (the deck screens read every slot).</summary>
+		void AddDecks(Account account, int count)
+		{
+			JsonData decks = account["decks"];
+			int max = int.Parse((string)Rows(State.Seed("tables/setting")).First(s => (string)s["key"] == "Deck_Max_Count")["value"]);
+			for (int i = 0; i < count && decks.Count < max; i++)
+			{
+				JsonData deck = Copy(Rows(decks).First(d => (int)d["main_flg"] == 1));
+				deck["deck_id"] = Rows(decks).Max(d => (int)d["deck_id"]) + 1;
+				deck["main_flg"] = 0;
+				decks.Add(deck);
+			}
+		}
 	}
 }

@@ -61,7 +61,7 @@ namespace GameServer
 		}
 
 		/// <summary>Adds a reward to the account: crystals (it_000001), coins (it_000002), stamina
-		/// (it_000003), a shop item (is_…) or a card (cr_…).</summary>
+		/// (it_000003), a shop item (is_…; is_000005 is one more deck too) or a card (cr_…).</summary>
 		void Give(Account account, string itemId, int count)
 		{
 			JsonData user = account.Profile;
@@ -74,6 +74,7 @@ namespace GameServer
 				case "it_000002": user["submoney"] = (int)user["submoney"] + count; return;
 				case "it_000003": user["sta"] = (int)user["sta"] + count; return;
 			}
+			if (itemId == "is_000005") AddDecks(account, count);
 			if (itemId.StartsWith("is_"))
 			{
 				JsonData items = account["shop_items"];

@@ -15,7 +15,7 @@ public class GachaTests
 	{
 		using (Start start = Start.SignedUp())
 		{
-			start.SetProfile("submoney", 1000);
+			start.SetProfile("submoney", 2000);
 
 			string output = start.Run(ToTheGacha +
 				// A row of ten and one costs more crystals than the player has.
@@ -24,19 +24,25 @@ public class GachaTests
 				"tap CloseButton\nwait 3\ncall FuseDialog.ConfirmClicked\nwait 4\n" +
 				"call MyPageController.ButtonClick Gacha\nwait 3\ncall GachaBase.GachaButtonClick#2 1\nwait 1\ncall HYConfirmDialog.ConfirmClicked\nwait 5\n" +
 				"drag TapLabel\nwait 4\nscreen\n" + string.Concat(Enumerable.Repeat("call FuseDialog.ConfirmClicked\nwait 1\n", 10)) +
+				"call GachaMovieController.BackButtonClicked\nwait 4\n" +
+				// The offer's second row, at its second price.
+				"call MyPageController.ButtonClick Gacha\nwait 3\nscreen\ncall GachaBase.GachaButtonClick#2 1\nwait 1\ncall HYConfirmDialog.ConfirmClicked\nwait 5\n" +
+				"drag TapLabel\nwait 4\nscreen\n" + string.Concat(Enumerable.Repeat("call FuseDialog.ConfirmClicked\nwait 1\n", 10)) +
 				"call GachaMovieController.BackButtonClicked\nwait 4", "2026-12-14");
 
 			Assert.Contains("ContentLabel text=\"Common_Short_Crystal\"", Start.Screen(output, 0));
 			Assert.Contains("BigCard\n    NameLabel text=\"", Start.Screen(output, 1));
 			Assert.Equal(10, System.Text.RegularExpressions.Regex.Matches(Start.Screen(output, 2), "\n    Card[0-9]").Count);
-			Assert.Equal(3, Start.Count(output, "[scene] MyPage"));
+			Assert.Contains("price text=\"850\"", Start.Screen(output, 3));
+			Assert.Equal(10, System.Text.RegularExpressions.Regex.Matches(Start.Screen(output, 4), "\n    Card[0-9]").Count);
+			Assert.Equal(4, Start.Count(output, "[scene] MyPage"));
 			JsonData user = start.Account["data"]["user"];
 			// Five crystals and the first day's one, less a draw's five.
 			Assert.Equal(1, (int)user["money"]);
-			Assert.Equal(200, (int)user["submoney"]);
+			Assert.Equal(350, (int)user["submoney"]);
 			JsonData cards = start.Account["data"]["cards"];
 			int drawnExp = Enumerable.Range(0, cards.Count).Sum(i => (int)cards[i]["exp"]) + 20 * (cards.Count - 7);
-			Assert.Equal(10 * 10 + 20, drawnExp);
+			Assert.Equal(20 * 10 + 20, drawnExp);
 		}
 	}
 }

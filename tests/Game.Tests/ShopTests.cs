@@ -9,24 +9,38 @@ public class ShopTests
 	const string ToThePaidShop = "call MypageShopController.CrystalBuyButtonClicked\nwait 1\ntype LabelYear 1990\ntype LabelMonth 5\ncall AgeCheck.ConfirmClicked\nwait 5\n";
 
 	[Fact]
-	public void ThePaidShopAsksTheAgeListsTheProductsAndAPurchaseEndsUnpaid()
+	public void StaminaAndADeckFromTheShopMenuThenThePaidShopAsksTheAgeListsTheProductsAndAPurchaseEndsUnpaid()
 	{
 		using (Start start = Start.SignedUp())
 		{
-			string output = start.Run(ToTheShop + "call MypageShopController.CrystalBuyButtonClicked\nwait 1\ncall AgeCheck.ConfirmClicked\nwait 1\nscreen\n" +
+			start.SetProfile("sta", 3);
+			const string stamina = "call MypageShopController.StaminaRepairButtonClicked\nwait 1\ncall HYConfirmDialog.ConfirmClicked\nwait 4\nscreen\n";
+			string output = start.Run(ToTheShop + stamina + "call HYConfirmDialog.ConfirmClicked\nwait 1\n" +
+				"call MypageShopController.ExtendTeamButtonClicked\nwait 1\ncall HYConfirmDialog.ConfirmClicked\nwait 4\n" + stamina + "call HYConfirmDialog.CancelClicked\nwait 1\n" +
+				"call MyPageController.ButtonClick Chara\nwait 3\ncall TutorialDetail.CloseButtonClicked\nwait 1\n" +
+				"call MypageCharaController.TeamEditButtonClicked\nwait 3\ncall TutorialDetail.CloseButtonClicked\nwait 1\nscreen\ncall MyPageController.ButtonClick Shop\nwait 3\n" +
+				"call MypageShopController.CrystalBuyButtonClicked\nwait 1\ncall AgeCheck.ConfirmClicked\nwait 1\nscreen\n" +
 				"call HYConfirmDialog.ConfirmClicked\nwait 1\n" + ToThePaidShop + "screen\n" +
-				"call ShopItemTop.ClickBuyButton#2\nwait 1\ncall HYConfirmDialog.ConfirmClicked\nwait 3\nscreen\ncall HYConfirmDialog.ConfirmClicked\n" +
+				"call ShopItemTop.ClickBuyButton#5\nwait 1\ncall HYConfirmDialog.ConfirmClicked\nwait 3\nscreen\ncall HYConfirmDialog.ConfirmClicked\n" +
 				"call MainShop.ReturnButtonClick\nwait 1\ncall MyPageController.ButtonClick Other\nwait 3\ncall OtherMenu2Controller.HelpButtonClick\nwait 3\n" +
 				"call OtherMenuDetailController.NarukoInformationClick\nwait 3\nscreen", "2026-12-14");
 
+			// A crystal recovers the stamina, five buy a deck, and then the crystals run short.
+			Assert.Contains("ContentLabel text=\"SHOP_STAMINA_RECOVER_MESSAGE\"", Start.Screen(output, 0));
+			Assert.Contains("LabelStamina text=\"\"", Start.Screen(output, 0));
+			Assert.Contains("ContentLabel text=\"Common_Short_Crystal\"", Start.Screen(output, 1));
+			Assert.Equal(3, Start.Count(Start.Screen(output, 2), "UserDeckPrefab(Clone)"));
+			JsonData user = start.Account["data"]["user"];
+			Assert.Equal(10, (int)user["sta"]);
+			Assert.Equal(3, start.Account["data"]["decks"].Count);
 			// An empty date is refused.
-			Assert.Contains("ContentLabel text=\"AGECHECK_ERROR_CONTENT\"", Start.Screen(output, 0));
-			string shop = Start.Screen(output, 1);
+			Assert.Contains("ContentLabel text=\"AGECHECK_ERROR_CONTENT\"", Start.Screen(output, 3));
+			string shop = Start.Screen(output, 4);
 			Assert.Contains("titleLabel text=\"Shop_Gold_Title\"", shop);
-			Assert.Contains("ItemNum text=\"6\"", shop);
-			Assert.Contains("ContentLabel text=\"Error_PurchaseFailed\"", Start.Screen(output, 2));
-			Assert.Equal(6, (int)start.Account["data"]["user"]["money"]);
-			Assert.Contains("NarukoInformationyPrefab(Clone)\n      titleLabel text=\"BarukoInformation_TITLE\"", Start.Screen(output, 3));
+			Assert.Contains("ItemNum text=\"60\"", shop);
+			Assert.Contains("ContentLabel text=\"Error_PurchaseFailed\"", Start.Screen(output, 5));
+			Assert.Equal(0, (int)user["money"]);
+			Assert.Contains("NarukoInformationyPrefab(Clone)\n      titleLabel text=\"BarukoInformation_TITLE\"", Start.Screen(output, 6));
 		}
 	}
 
