@@ -147,7 +147,12 @@ namespace Player
 			Placeholders.RegisterPrefab("TutorialDetail.HowToPlayPrefab", typeof(HowToPlayController));
 			Placeholders.RegisterPrefab("OtherMenuDetailController.TransferCodeDialogPrefab", typeof(TransferCodeDialog));
 			Placeholders.RegisterPrefab("ContactController.ContactResPrefab", typeof(ContactResController));
-			Placeholders.RegisterPrefab("MyPageController.ScenarioPrefab", typeof(ScenarioController));
+			// The story's character images hold their scale tween first, switched off (Frame.CharacterTweenScale finds it as their tweener).
+			Action<Frame> characters = frame =>
+			{
+				foreach (UISprite image in new[] { frame.LeftImage, frame.RightImage }) image.gameObject.AddComponent<TweenScale>().enabled = false;
+			};
+			Placeholders.RegisterPrefab("MyPageController.ScenarioPrefab", panel => characters(panel.AddComponent<ScenarioController>().Frame));
 			// The stage's panel with its five item buttons, one for each item a round can use.
 			Placeholders.RegisterPrefab("MyPageController.StageStartPrefab", panel =>
 			{
@@ -159,7 +164,7 @@ namespace Player
 					stage.itemButtons.Add(button.AddComponent<UIEventTrigger>());
 				}
 			});
-			Placeholders.RegisterPrefab("MyPageController.ScenarioEndPrefab", typeof(ScenarioEndController));
+			Placeholders.RegisterPrefab("MyPageController.ScenarioEndPrefab", panel => characters(panel.AddComponent<ScenarioEndController>().Frame));
 			// The result shows a flower, switched off until the score reaches it, for each of the three ranks.
 			// The tutorial reward shows a label and an icon for each of the two rewards it is given.
 			Placeholders.RegisterPrefab("MyPageController.TutorialRewardPrefab", panel =>

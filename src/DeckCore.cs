@@ -58,7 +58,6 @@ public class DeckCore : BaseInitializer
             }
             // Assumes at least one deck exists; CardDeckLists[0] would throw on an empty list.
             CurrentDeckPanel = CardDeckLists[0];
-            BrightLabel.text = CurrentDeckPanel.GetComponent<DeckPanel>().BaseDeck.bright.ToString();
             if (CurrentDeckPanel)
             {
                 // Steps forward until the main deck is found; if no deck is flagged main this loop
@@ -72,6 +71,7 @@ public class DeckCore : BaseInitializer
                     }
                     CurrentDeckPanel = CardDeckLists[CurrentDeckIndex];
                 }
+                BrightLabel.text = CurrentDeckPanel.GetComponent<DeckPanel>().BaseDeck.bright.ToString();
                 Move(CurrentDeckPanel, DockType.Center);
             }
             if (leftArrow != null)

@@ -962,7 +962,7 @@ public class GameServerKJTest : MonoBehaviour
             yield break;
         }
 
-        www = null;
+        www = SolriZoerverKJ.SaveOtpEnd(www.text, questId, 0, combos, 0, questClear, bonusClear);
 
         yield return www;
 

@@ -1,5 +1,6 @@
 // Part of the server stand-in: a round's result, saved in two steps (a token, then the result with
-// it). The quest keeps its best results and how far it is cleared; a clear pays the quest's rewards.
+// it). The quest keeps its best results and how far it is cleared; a clear pays the quest's rewards;
+// the score counts toward each open event's points.
 using System;
 using System.Linq;
 using LitJson;
@@ -36,6 +37,10 @@ namespace GameServer
 				main |= mainBefore;
 				bonus |= bonusBefore;
 				mine["status"] = main && bonus ? Clear : main ? MainClear : bonus ? BonusClear : Open;
+				// The round's score adds to the player's points of each event open on the day.
+				var points = (System.Collections.IDictionary)r.Account["event_points"];
+				foreach (JsonData e in Rows(State.Seed("events")).Where(e => DateTime.Parse((string)e["open_dt"]) <= State.Today && State.Today <= DateTime.Parse((string)e["close_dt"])))
+					points[(string)e["event_id"]] = new JsonData(EventPoints(r.Account, (string)e["event_id"]) + r.Int("score", 0));
 				return Reply.Json(Success(mine));
 			});
 		}

@@ -1,6 +1,6 @@
 // Part of the server stand-in: the player's mail (messages with an attachment to collect), the
 // weekly score and event point rankings (the other players are the seeded rows of
-// data/rankings.json; the player ranks among them once they have a score), and support messages
+// data/rankings.json; the player ranks among them once they have a score or event points), and support messages
 // with their replies.
 using System.Collections.Generic;
 using System.Linq;
@@ -32,7 +32,7 @@ namespace GameServer
 			Route(Host.Game, "/api/ranking/getEventPointRanking.php", r =>
 			{
 				JsonData ranking = EventRanking(r);
-				return ranking == null ? Reply.Json(Failure(ParameterError)) : Ranking(r, ranking, 0);
+				return ranking == null ? Reply.Json(Failure(ParameterError)) : Ranking(r, ranking, EventPoints(r.Account, r["event_id"]));
 			});
 			Route(Host.Game, "/api/ranking/getEventPointRankingReward.php", r =>
 			{
@@ -89,6 +89,13 @@ namespace GameServer
 		{
 			var quests = (System.Collections.IDictionary)account["quests"];
 			return quests.Values.Cast<JsonData>().Select(q => (int)q["best_score"]).DefaultIfEmpty(0).Max();
+		}
+
+		/// <summary>The player's points in an event: the scores of the rounds saved while it was open.</summary>
+		static int EventPoints(Account account, string eventId)
+		{
+			var points = (System.Collections.IDictionary)account["event_points"];
+			return points.Contains(eventId) ? (int)(JsonData)points[eventId] : 0;
 		}
 
 		JsonData EventRanking(Request r)

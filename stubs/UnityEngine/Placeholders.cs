@@ -158,6 +158,8 @@ namespace UnityEngine
 				}
 				if (f.GetValue(target) != null) continue;
 				object value = Make(f.FieldType, f.Name, owner, depth, ownerName + "." + f.Name);
+				// A dialog's blank fade goes out to nothing when played back, as its prefab's does.
+				if (value != null && IsKit(value.GetType(), "TweenAlpha") && IsHiddenName(ownerName)) value.GetType().GetField("from").SetValue(value, 0f);
 				if (value != null) f.SetValue(target, value);
 			}
 		}
@@ -214,7 +216,8 @@ namespace UnityEngine
 			bool ownAsset = IsPrefabName(fieldName) || IsAssetType(type);
 			GameObject go = ownAsset ? MakeObject(fieldName, null, true, prefabKey) : MakeObject(fieldName, owner, owner.isAsset);
 			go.madeForField = !ownAsset;
-			if (!ownAsset && !Found && IsHiddenName(fieldName)) go.activeFlag = false;
+			// A prefab's dialog starts hidden, even when the prefab is built while the running code looks a part up.
+			if (!ownAsset && (!Found || owner.isAsset) && IsHiddenName(fieldName)) go.activeFlag = false;
 			Object made = go;
 			if (type == typeof(Transform)) made = go.transform;
 			else if (type != typeof(GameObject)) made = go.AddComponent(type);

@@ -20,15 +20,19 @@ public class CardTests
 		using (Start start = Start.SignedUp())
 		{
 			string output = start.Run(ToTheDecks + "screen\ntap rightArrow\nwait 1\nscreen\ntap rightArrow\nwait 1\nscreen\n" +
-				"drag userCardPrefab(Clone)#1 userCardPrefab(Clone)#3\nwait 1\ncall DeckController.OkButtonClick\nwait 3", "2026-12-14");
+				"drag userCardPrefab(Clone)#1 userCardPrefab(Clone)#3\nwait 1\ncall DeckController.OkButtonClick\nwait 3\n" +
+				// The second deck made main: team edit opens on it, with its brightness.
+				"call MypageCharaController.TeamEditButtonClicked\nwait 3\ntap rightArrow\nwait 1\ncall DeckController.OkButtonClick\nwait 3\n" +
+				"call MypageCharaController.TeamEditButtonClicked\nwait 3\nscreen", "2026-12-14");
 
 			Assert.Contains("BrightLabel text=\"500\"", Start.Screen(output, 0));
 			Assert.Contains("BrightLabel text=\"550\"", Start.Screen(output, 1));
 			Assert.Contains("BrightLabel text=\"500\"", Start.Screen(output, 2));
+			Assert.Contains("BrightLabel text=\"550\"", Start.Screen(output, 3));
 			JsonData deck = Deck(start, 1);
 			Assert.Equal(2, (int)deck["leader_card_id"]);
 			Assert.Equal(1, (int)deck["card_1_id"]);
-			Assert.Equal(1, (int)deck["main_flg"]);
+			Assert.Equal(1, (int)Deck(start, 2)["main_flg"]);
 		}
 	}
 

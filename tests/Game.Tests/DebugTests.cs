@@ -44,11 +44,13 @@ public class DebugTests
 		using (Start start = Start.SignedUp())
 		{
 			string output = start.Run(Start.ToMyPage + "call Application.LoadLevel GameServerKJTest\nwait 1\nscreen\ncall GUI.Click GetFriendList()\nwait 1\n" +
-				"call GUI.Click 2\nwait 0.2\ncall GUI.Click Load()\nwait 1", "2026-12-14");
+				"call GUI.Click 2\nwait 0.2\ncall GUI.Click Load()\nwait 1\ncall GUI.Click Save()\nwait 1", "2026-12-14");
 
 			Assert.Contains("[gui] [GetStoryList()]", Start.Screen(output, 0));
 			Assert.Contains("GetFriendList success :{\"result\":true", output);
 			Assert.Contains("Load success :{\"result\":true,\"entry\":{\"plv\":1", output);
+			// The save's second request takes the first one's one-time code.
+			Assert.Contains("Save success :{\"result\":true", output);
 		}
 	}
 }

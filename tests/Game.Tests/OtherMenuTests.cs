@@ -53,6 +53,7 @@ public class OtherMenuTests
 			string code = (string)start.Account["data"]["transfer"]["code"];
 			Assert.Contains("TransferInput value=\"" + code + "\"", Start.Screen(first, 0));
 			Assert.Contains("LabelUserName text=\"Sakura\"", Start.Screen(first, 0));
+			Assert.DoesNotContain("NameChangeDialog", Start.Screen(first, 0));
 
 			start.Device = "tablet";
 			const string toTheCode = "wait 1\ncall TitlePanel.TapToStart\nwait 0.5\ntap AgreeButton\nwait 0.5\ncall TitlePanel.UserTranfer\nwait 3\n";
@@ -77,11 +78,13 @@ public class OtherMenuTests
 		{
 			string output = start.Run(ToTheHelp + "call OtherMenuDetailController.HowToPlayButtonClick\nwait 3\nscreen\n" +
 				"call HowToPlayController.HowToPlayButton2\nwait 3\nscreen\ncall TutorialDetail.CloseButtonClicked\nwait 3\nscreen\n" +
-				"call HowToPlayController.CloseButtonClick\nwait 3\ncall OtherMenuDetailController.BackToTitleButtonClick\nwait 1\ncall HYConfirmDialog.ConfirmClicked\nwait 3", "2026-12-14");
+				"call HowToPlayController.CloseButtonClick\nwait 3\nscreen\ncall OtherMenuDetailController.BackToTitleButtonClick\nwait 1\ncall HYConfirmDialog.ConfirmClicked\nwait 3", "2026-12-14");
 
 			Assert.Equal(10, Start.Count(Start.Screen(output, 0), "TitleLabel text=\"Menu_Cell_7_"));
 			Assert.Contains("Message text=\"TUTORIAL_TEXT_02\"", Start.Screen(output, 1));
 			Assert.Contains("HowToPlayPrefab(Clone)", Start.Screen(output, 2));
+			// Back on the help menu, the name dialog stays shut.
+			Assert.DoesNotContain("NameChangeDialog", Start.Screen(output, 3));
 			Assert.Equal(2, Start.Count(output, "[scene] Title"));
 		}
 	}

@@ -35,6 +35,8 @@ public class RoundTests
 			JsonData saved = start.Account["data"]["quests"]["qt_100101"];
 			Assert.Equal(int.Parse(score.Split('"')[1].Replace(",", "")), (int)saved["best_score"]);
 			Assert.Equal(5, (int)saved["status"]);
+			// The seeded event is open on the day: the score counts toward its points.
+			Assert.Equal((int)saved["best_score"], (int)start.Account["data"]["event_points"]["ev_000001"]);
 			// The rewards of the round and of the how-to pages read first.
 			Assert.Equal(100 + 50 + 100 + 500, (int)start.Account["data"]["user"]["submoney"]);
 			Assert.Contains("[scene] MyPage", output);

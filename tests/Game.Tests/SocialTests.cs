@@ -31,6 +31,7 @@ public class SocialTests
 		using (Start start = Start.SignedUp())
 		{
 			start.Change(data => data["quests"]["qt_100101"] = JsonMapper.ToObject("{\"status\": 5, \"best_score\": 5000, \"best_combos\": 7, \"best_piece\": 42}"));
+			start.Change(data => data["event_points"]["ev_000001"] = 500);
 			string output = start.Run(Start.ToMyPage + "call MyPageController.RankingButtonClicked\nwait 3\ncall EventRankTransition.NormalRankingButtonClick\nwait 3\nscreen\n" +
 				"call RankingPanel.TabButtonClicked 1\nwait 1\nscreen\ncall RankingPanel.TabButtonClicked 2\nwait 1\nscreen\n" +
 				"call RankingPanel.CloseButtonClicked\nwait 1\ncall MyPageController.RankingButtonClicked\nwait 3\ncall EventRankTransition.EventRankingButtonClick\nwait 3\n" +
@@ -42,6 +43,7 @@ public class SocialTests
 			Assert.DoesNotContain(" UserName text=", Start.Screen(output, 2));
 			Assert.Equal(2, Start.Count(Start.Screen(output, 2), "RankRewardListPrefab(Clone)"));
 			Assert.Contains("UserName text=\"Ren\"\n              UserScore text=\"640\"", Start.Screen(output, 3));
+			Assert.Contains("UserName text=\"Hanako\"\n              UserScore text=\"500\"", Start.Screen(output, 3));
 		}
 	}
 

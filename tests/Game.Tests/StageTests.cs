@@ -15,13 +15,15 @@ public class StageTests
 		using (Start start = Start.SignedUp())
 		{
 			string output = start.Run(ToTheStage + "drag Frame\nwait 0.2\nscreen\ndrag Frame\nwait 0.5\nscreen\n" +
-				"wait 2\ndrag Frame\nwait 2\ndrag Frame\nwait 2\nscreen\ncall StageInfomationPanel.StartButtonClicked\nwait 4", "2026-12-14");
+				"wait 2\ndrag Frame\nwait 2\nscreen\ndrag Frame\nwait 2\nscreen\ncall StageInfomationPanel.StartButtonClicked\nwait 4", "2026-12-14");
 
 			// A tap while a line is typed shows it whole; the next tap turns the page.
 			Assert.Contains("TextLable text=\"The festival starts tonight!\"", Start.Screen(output, 0));
 			Assert.Contains("TextLable text=\"Let's", Start.Screen(output, 1));
 			Assert.Contains("RightImage sprite=yaya_01_01", Start.Screen(output, 2) + Start.Screen(output, 1));
-			Assert.Contains("titleLabel text=\"First sparks\"", Start.Screen(output, 2));
+			// The third page changes the left character.
+			Assert.Contains("LeftImage sprite=naru_01_02", Start.Screen(output, 2));
+			Assert.Contains("titleLabel text=\"First sparks\"", Start.Screen(output, 3));
 			Assert.Contains("[scene] GameLoading", output);
 			Assert.Contains("[scene] Main", output);
 			Assert.Equal(9, (int)start.Account["data"]["user"]["sta"]);
