@@ -54,9 +54,10 @@ namespace GameServer
 		{
 			JsonData decks = account["decks"];
 			int max = int.Parse((string)Rows(State.Seed("tables/setting")).First(s => (string)s["key"] == "Deck_Max_Count")["value"]);
+			JsonData main = Rows(decks).First(d => (int)d["main_flg"] == 1);
 			for (int i = 0; i < count && decks.Count < max; i++)
 			{
-				JsonData deck = Copy(Rows(decks).First(d => (int)d["main_flg"] == 1));
+				JsonData deck = Copy(main);
 				deck["deck_id"] = Rows(decks).Max(d => (int)d["deck_id"]) + 1;
 				deck["main_flg"] = 0;
 				decks.Add(deck);

@@ -38,9 +38,9 @@ namespace GameServer
 				bonus |= bonusBefore;
 				mine["status"] = main && bonus ? Clear : main ? MainClear : bonus ? BonusClear : Open;
 				// The round's score adds to the player's points of each event open on the day.
-				var points = (System.Collections.IDictionary)r.Account["event_points"];
-				foreach (JsonData e in Rows(State.Seed("events")).Where(e => DateTime.Parse((string)e["open_dt"]) <= State.Today && State.Today <= DateTime.Parse((string)e["close_dt"])))
-					points[(string)e["event_id"]] = new JsonData(EventPoints(r.Account, (string)e["event_id"]) + r.Int("score", 0));
+				DateTime today = State.Today;
+				foreach (JsonData e in Rows(State.Seed("events")).Where(e => DateTime.Parse((string)e["open_dt"]) <= today && today <= DateTime.Parse((string)e["close_dt"])))
+					r.Account["event_points"][(string)e["event_id"]] = EventPoints(r.Account, (string)e["event_id"]) + r.Int("score", 0);
 				return Reply.Json(Success(mine));
 			});
 		}
