@@ -51,7 +51,7 @@ public class ShopTests
 		{
 			string output = start.Run(ToTheShop + "call MypageShopController.CoinBuyButtonClicked\nwait 3\nscreen\n" +
 				"call ShopItemTop.ClickBuyButton#2\nwait 1\ncall HYConfirmDialog.ConfirmClicked\nwait 3\n" +
-				"call ShopItemTop.ClickBuyButton#3\nwait 1\ncall HYConfirmDialog.ConfirmClicked\nwait 2\nscreen\ncall HYConfirmDialog.ConfirmClicked\nwait 2\nscreen", "2026-12-14");
+				"call ShopItemTop.ClickBuyButton#5\nwait 1\ncall HYConfirmDialog.ConfirmClicked\nwait 2\nscreen\ncall HYConfirmDialog.ConfirmClicked\nwait 2\nscreen", "2026-12-14");
 
 			Assert.Contains("ItemNum text=\"550\"", Start.Screen(output, 0));
 			Assert.Contains("ContentLabel text=\"Common_Short_Crystal\"", Start.Screen(output, 1));
