@@ -1,6 +1,7 @@
 using System;
 using Prime31;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 /**
  * カードに関する情報
@@ -103,9 +104,9 @@ public class BaseCard
 
 	public CardType getCardType ()
 	{
-		// game_chara_atlas must be at least four characters, or Substring throws. Only the first
+		// A game_chara_atlas shorter than four characters gives an empty prefix. Only the first
 		// four letters select the type, e.g. "naru_NanaseYua" gives "naru".
-		string charaType = game_chara_atlas.Substring(0, 4);
+		string charaType = game_chara_atlas.Length >= 4 ? game_chara_atlas.Substring(0, 4) : string.Empty;
 		
 		switch (charaType) {
 		case typeNaru:
@@ -414,7 +415,7 @@ public class BaseCard
 		}
 
 		if (carddict.ContainsKey("card_bright") && carddict["card_bright"] != null) {
-			card.card_bright = float.Parse(carddict["card_bright"].ToString());
+			card.card_bright = float.Parse(carddict["card_bright"].ToString(), CultureInfo.InvariantCulture);
 		}
 
 		if (carddict.ContainsKey("card_bright_bonus") && carddict["card_bright_bonus"] != null) {
@@ -559,8 +560,8 @@ public class CardTypeFirst : BaseCardComparer
 	
 	public override int Compare (BaseCard x, BaseCard y)
 	{
-		// getCardType is called on both cards at every comparison, so every card must carry a
-		// valid atlas name.
+		// getCardType is called on both cards at every comparison, so a card without a valid
+		// atlas name sorts as Naru.
 		if (x.getCardType().CompareTo(y.getCardType()) != 0) {
 			return (Ascend ? 1 : -1) * x.getCardType().CompareTo(y.getCardType());
 		}

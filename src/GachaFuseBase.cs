@@ -59,9 +59,7 @@ public class GachaFuseBase
 		}
 		if (dict.ContainsKey("card_bright") && dict["card_bright"] != null)
 		{
-			// float.Parse uses the current culture, so a device locale with a comma decimal
-			// separator can reject "1.5".
-			card_bright = float.Parse(dict["card_bright"].ToString());
+			card_bright = float.Parse(dict["card_bright"].ToString(), System.Globalization.CultureInfo.InvariantCulture);
 		}
 		if (dict.ContainsKey("card_bright_bonus") && dict["card_bright_bonus"] != null)
 		{
