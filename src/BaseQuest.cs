@@ -203,10 +203,10 @@ public class BaseQuest
         else
         {
             int start_index = Mathf.Max(repeat_from - 1, 0);
-            // The integer Random.Range excludes its upper bound, so the last stage is never picked
-            // unless start_index equals stages.Count - 1. For example, with 4 stages and
-            // repeat_from = 1, the index is 0, 1 or 2.
-            CurrentStageId = UnityEngine.Random.Range(start_index, stages.Count - 1);
+            // The integer Random.Range excludes its upper bound, so any stage from start_index to
+            // the last can be picked. For example, with 4 stages and
+            // repeat_from = 1, the index is 0, 1, 2 or 3.
+            CurrentStageId = UnityEngine.Random.Range(start_index, stages.Count);
         }
     }
 
