@@ -2200,7 +2200,8 @@ public partial class Board : SimpleSingleton<Board>
 				}
 			}
 			//一番小さいハニーを数で選択
-			GuideOnData.Add( ShortOnData[ UnityEngine.Random.Range( 0 , ShortOnData.Count ) ] );
+			if( ShortOnData.Count > 0 )
+				GuideOnData.Add( ShortOnData[ UnityEngine.Random.Range( 0 , ShortOnData.Count ) ] );
 			break;
 		case GuideDisplay.Long:
 
@@ -2251,7 +2252,8 @@ public partial class Board : SimpleSingleton<Board>
 					}
 				}
 			}
-			GuideOnData.Add( LongOnData[ UnityEngine.Random.Range( 0 , LongOnData.Count ) ] );
+			if( LongOnData.Count > 0 )
+				GuideOnData.Add( LongOnData[ UnityEngine.Random.Range( 0 , LongOnData.Count ) ] );
 			break;
 		case GuideDisplay.Rand:
 			//３並びの指定以上で、且つ爆弾以外を全てガイドの対象として保存
@@ -2284,7 +2286,8 @@ public partial class Board : SimpleSingleton<Board>
 				}
 			}
 			RandList = UnityEngine.Random.Range( 0 , GuideOnDataList.Count );
-			GuideOnData.Add( GuideOnDataList[ RandList ] );
+			if( GuideOnDataList.Count > 0 )
+				GuideOnData.Add( GuideOnDataList[ RandList ] );
 			break;
 		}
 			
