@@ -27,8 +27,8 @@ public class BombBuddha : Hex
                     continue;
                 }
 
-                // This check runs inside the j loop, so the timer advances once per non-empty tile
-                // in every column where this buddha sits in row 0, not once per frame.
+                // This check runs inside the j loop and leaves it once handled, so the timer advances
+                // once per frame in the column where this buddha sits in row 0.
                 if(Board.GetInstance.HexBoard[i][0] == this.gameObject) //if the buddha is on top row (start point)
                 {
                     timer += Time.deltaTime;
@@ -44,6 +44,7 @@ public class BombBuddha : Hex
                         ScoreTimeOffset = scoreOffset;
                         SoundMaster.PlaySound("SE/SE08");
                     }
+                    break;
                 }
             }
         }
