@@ -315,7 +315,9 @@ public class CharacterSkillManager : SimpleSingleton<CharacterSkillManager>
         CharacterSkillId skillId = ElementToSkillId(element);
         // The leader card defines the centre beast targeted by the Center skills, regardless of
         // its screen position.
-        Board.ItemElements leaderElement = (Board.ItemElements)(TELDAZAUser.GameDeck.LeaderCard.getCardType() + 1);
+        Board.ItemElements leaderElement = (TELDAZAUser.GameDeck != null && TELDAZAUser.GameDeck.LeaderCard != null)
+            ? (Board.ItemElements)(TELDAZAUser.GameDeck.LeaderCard.getCardType() + 1)
+            : CharaPosToElement(CharacterPosition.Center);
 
         Board.ItemElements SideLeft, SideRight;
         CharacterSkillManager.GetInstance.GetSideChara(element, out SideLeft, out SideRight);
