@@ -158,8 +158,8 @@ public class ClothesListBox : MonoBehaviour
 	
 	/// <summary>
 	/// Builds pages for cardList: a new grid starts each time GridCardMax cards have been placed,
-	/// and the first grid sits at the centre. An empty list leaves nowCenterGridList null and the
-	/// arrows untouched.
+	/// and the first grid sits at the centre. An empty list leaves nowCenterGridList null and hides
+	/// the arrows.
 	/// </summary>
 	protected void cardSetting(List<BaseCard> cardList){
 		cardObjectArray.Clear();
@@ -254,6 +254,9 @@ public class ClothesListBox : MonoBehaviour
 			nowCenterGridList = gridList[0];
 		}else{
 			nowCenterGridList = null;
+			if(nextArrow != null)nextArrow.gameObject.SetActive(false);
+			if(backArrow != null)backArrow.gameObject.SetActive(false);
+			if(pageNumLabel)pageNumLabel.text = string.Format("{0}/{1}", 0, gridList.Count);
 			return;
 		}
 		
