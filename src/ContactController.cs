@@ -87,8 +87,7 @@ public class ContactController : MonoBehaviour
         }
         else
         {
-            // The panel opens here and is closed inside the success callback, so a failed call may
-            // leave it shown.
+            // The panel opens here and is closed once the request returns, whatever the outcome.
             CommunicatingPanel.SetPanelActive(true, CommunicatingPanel.ALPHA_MODE.ALPHA_DEFAULT);
             StartCoroutine(AddSupportRoutine(InputLabel.value));
         }
@@ -114,6 +113,7 @@ public class ContactController : MonoBehaviour
                     d.Content = Localization.Get("SUPPORT_SENDOK_CONTENT");
                     d.OKButton.GetComponentInChildren<UILabel>().text = Localization.Get("SUPPORT_SENDOK_BUTTON");
                 }, true));
+        CommunicatingPanel.SetPanelActive(false, CommunicatingPanel.ALPHA_MODE.ALPHA_DEFAULT);
         // Input is cleared after the request returns, whatever the outcome.
         InputLabel.value = string.Empty;
     }
