@@ -182,6 +182,9 @@ public class ContinuPanel : MonoBehaviour
 				}, true));	
 
 		}		
+
+		// 通信終了
+		CommunicatingPanel.SetPanelActive( false, CommunicatingPanel.ALPHA_MODE.ALPHA_DEFAULT );
 	}
 	
 
