@@ -15,8 +15,8 @@ public class DeckCharacterStatus : MonoBehaviour
 		set
 		{
 			baseDeckCharaStatus = value;
-			// An empty slot leaves every widget as it was, so a status object reused for an empty
-			// slot keeps showing the previous card.
+			// An empty slot clears the sprites and value labels, so a status object reused for an
+			// empty slot shows no card.
 			if (value.card != null)
 			{
 				switch (value.card.getCardType())
@@ -56,6 +56,13 @@ public class DeckCharacterStatus : MonoBehaviour
 				// stay aligned with that offset.
 				HanabiSprite.spriteName = Hanabi.GetBombSpriteNameFromType((Board.ItemElements)((int)value.card.getCardType() + 1), (Hanabi.ItemHanabi)value.card.fireworkType);
 				SkillValueLabel.text = value.card.name_key;
+			}
+			else
+			{
+				charaSprite.spriteName = string.Empty;
+				HanayakasaValueLabel.text = string.Empty;
+				HanabiSprite.spriteName = string.Empty;
+				SkillValueLabel.text = string.Empty;
 			}
 		}
     }
