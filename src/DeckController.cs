@@ -184,7 +184,7 @@ public class DeckController : BaseInitializer
 		deckPanel.CardSlots.Sort((x, y) => (x.transform.localPosition.x < y.transform.localPosition.x) ? -1 : 1);
 		for (int i = 0; i < deckPanel.CardSlots.Count; i++)
 		{
-			if (deckPanel.CardSlots[i] != null)
+			if (deckPanel.CardSlots[i] != null && deckPanel.CardSlots[i].Card != null)
 			{
 				arr[i] = deckPanel.CardSlots[i].Card.card_uniq_id;
 			}
