@@ -111,6 +111,7 @@ public class DeckPanel : MonoBehaviour {
 			for( int i = 0; i < 5 ; i ++){
 				GameObject card = Instantiate( userCardPrefab) as GameObject;
 				card.transform.parent = CardSlotsParentGrid.transform;
+				CardSlots.Add( card.GetComponent<UserCard>());
 			}
 		}
 	}
