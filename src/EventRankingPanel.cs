@@ -92,9 +92,8 @@ public class EventRankingPanel : SimpleSingleton<EventRankingPanel>
                 (json) =>
                 {
                     BaseRank rank = BaseRank.JsonToObject(json);
-                    // A single entry is treated as empty here (count over 1), while the top-10
-                    // list accepts one entry.
-                    if (rank.list.Count > 1)
+                    // A single entry is drawn here, as in the top-10 list.
+                    if (rank.list.Count >= 1)
                     {
                         for (int i = 0; i < rank.list.Count; i++)
                         {
