@@ -191,7 +191,8 @@ public class Hanabi : Hex
 		{
 			// Board code can read this counter to know explosions are still pending. Update
 			// decrements it after removal, so both must stay paired.
-			SimpleSingleton<Board>.GetInstance.HanabiExplosionCount ++;
+			if(hanabiState == ExplosionState.None)
+				SimpleSingleton<Board>.GetInstance.HanabiExplosionCount ++;
 			hanabiColumn = currentColumn;
 			hanabiLine = currentLine;
 			hanabiDestroyReason = destroyReason;
@@ -206,7 +207,7 @@ public class Hanabi : Hex
 	
 	/// <summary>
 	/// Drives the delayed explosion that Destroy starts. A new Destroy during Wait restarts at
-	/// Start and increments the counter again.
+	/// Start without incrementing the counter again.
 	/// </summary>
 	void Update()
 	{
