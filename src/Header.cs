@@ -157,8 +157,8 @@ public class Header : SimpleSingleton<Header> {
 			{
 				StartCoroutine(CheckStaminaAPI());
 			}
-			// If start and end parse to the same time the step is zero and this loop never ends.
-			while(dt_now.Ticks > dt_end.Ticks)
+			// If start and end parse to the same time the step is zero and this loop is skipped.
+			while(dt_end.Ticks > dt_start.Ticks && dt_now.Ticks > dt_end.Ticks)
 			{
 				dt_end = dt_end.AddTicks(dt_end.Ticks - dt_start.Ticks);
 			}
