@@ -225,6 +225,10 @@ public class Hex : MonoBehaviour
 			}
 		}
 
+		if (iceShieldPoint > 0)
+		{
+			SimpleSingleton <Board>.GetInstance.OnSelectionGuardBreak -= OnSelectionIceBreak;
+		}
 		// Unity destroys the object at the end of the frame, so the code below still runs.
 		Destroy(gameObject);
 		// bg
