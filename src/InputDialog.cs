@@ -116,7 +116,7 @@ public class InputDialog : MonoBehaviour
             // サロゲートペア
             if (0xd800 <= intUtf32 && intUtf32 <= 0xdbff)
             {
-                int lowSurrogate = (int)arrChar[i + 1];
+                int lowSurrogate = (i + 1 < arrChar.Length) ? (int)arrChar[i + 1] : 0;
                 i++;
             }
             // チェック対象
