@@ -40,6 +40,11 @@ public class LannoVel : MonoBehaviour
 		NxAPIServer.getSecureTicketEvent += gotSecureTicket;
 	}
 
+	void OnDestroy()
+	{
+		NxAPIServer.getSecureTicketEvent -= gotSecureTicket;
+	}
+
 	void Update()
 	{
 	}

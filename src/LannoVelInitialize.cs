@@ -478,6 +478,10 @@ public abstract class LannoVelInitialize : MonoBehaviour {
 		}
 	}
 	
+	protected virtual void OnDestroy() {
+		LannoVel.getSecureTicketEvent -= gotSecureTicket;
+	}
+
 	private void gotSecureTicket(string st, string error) {
 		StartCoroutine(_gotSecureTicket(st, error));
 	}
@@ -713,6 +717,10 @@ public abstract class LannoVelInitialize : MonoBehaviour {
 		
 		WWW www = solriZoerver.GetVersionInfo();
 		yield return www;
+		if (www.error != null) {
+			ConfirmationDialogOpen(NxWWW.GetErrorCode(www.error), Status.GetVersionInfo, Status.GetVersionInfo);
+			yield break;
+		}
 		string versionFromServer = string.Empty;
 		string versionFromServerInReview = string.Empty;
 		var dict = SolriZoerver.DecryptRJ256(LannoVelConstants.encryptionKey, LannoVelConstants.ivS, www.text).dictionaryFromJson();

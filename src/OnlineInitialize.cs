@@ -43,8 +43,9 @@ public class OnlineInitialize : LannoVelInitialize
 	/// <summary>
 	/// Raises the destroy event.
 	/// </summary>
-	void OnDestroy()
+	protected override void OnDestroy()
 	{
+		base.OnDestroy();
 		dialog = null;
 
         EULAPrefab = null;

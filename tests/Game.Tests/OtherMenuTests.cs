@@ -64,6 +64,8 @@ public class OtherMenuTests
 			// A cancelled transfer starts the title again with no user on the device.
 			Assert.Equal(3, Start.Count(second, "[scene] Title"));
 			Assert.Contains("ContentLabel text=\"Error_InvalidTransferCode\"", Start.Screen(second, 0));
+			// Each new title takes the sign-in answer once: the titles left behind no longer hear it.
+			Assert.Equal(0, Start.Count(second, "Coroutine couldn't be started"));
 			Assert.Contains("LabelUserName text=\"Sakura\"", Start.Screen(second, 1));
 			JsonData state = JsonMapper.ToObject(File.ReadAllText(start.ServerStateFile));
 			Assert.Equal(new[] { "Sakura" }, Enumerable.Range(0, state["accounts"].Count).Select(i => (string)state["accounts"][i]["nickname"])
