@@ -23,8 +23,9 @@ public abstract class LannoVelMonoSingleton<T> : MonoBehaviour
 					if ((typeof(T) == typeof(LannoVelConstants)) || (typeof(T).ToString () == "GlobalPrefs")) {
 						DontDestroyOnLoad (m_Instance);
 					}
+				} else {
+					m_Instance.Init ();
 				}
-				m_Instance.Init ();
 			}
 			return m_Instance;
 		}
