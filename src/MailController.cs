@@ -311,16 +311,20 @@ public class MailController : MonoBehaviour
 
         int[] ids = mails.Select(m => m.message_id).ToArray();
 
-        // The read response is ignored; the delete and refresh afterwards run regardless of its
-        // content.
+        // The read response content is ignored; the delete and refresh afterwards run only once
+        // the read call has answered.
+        bool readDone = false;
         yield return TELDAZAUser.instance.StartCoroutine(
             TELDAZAUser.CallAPIRoutine(
                 () => SolriZoerverKJ.ReadMessage(ids),
-                (json) => { }, // NOP
+                (json) => { readDone = true; },
                 true));
 
-        yield return StartCoroutine(DeleteMailsRoutine(ids.ToList()));
-        yield return StartCoroutine(TELDAZAUser.UserDatasRefresh());
+        if (readDone)
+        {
+            yield return StartCoroutine(DeleteMailsRoutine(ids.ToList()));
+            yield return StartCoroutine(TELDAZAUser.UserDatasRefresh());
+        }
 
         CommunicatingPanel.SetPanelActive(false, CommunicatingPanel.ALPHA_MODE.ALPHA_DEFAULT);
 
