@@ -663,7 +663,7 @@ public abstract class LannoVelInitialize : MonoBehaviour {
 					nxAPIServer.RegisterPushNotification();
 
 					// Request of Recovery Service API
-					NorvaNoAPIRecover.RecoverRequest();
+					StartCoroutine(NorvaNoAPIRecover.RecoverRequest());
 
 					// Do Recovery Service API
 					StartCoroutine(NorvaNoAPIRecover.RecoverSaveData());

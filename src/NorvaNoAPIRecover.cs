@@ -57,14 +57,14 @@ public class NorvaNoAPIRecover : MonoBehaviour
 				WWW www = SolriZoerver.CallGameServerAPI(o.url, o.data);
 
 
-				TELDAZAUser.CallAPIRoutine(() => www,  json => {}, true);
+				yield return TELDAZAUser.instance.StartCoroutine(TELDAZAUser.CallAPIRoutine(() => www,  json => {}, true));
 			}
 
 			PlayerPrefs.DeleteKey(PLAYER_PREFS_KEY_SAVE_API);
 			PlayerPrefs.Save();
 		}
 
-		return null;
+		yield break;
 	}
 
 	public static IEnumerator RemoveRequest(WWW www)
