@@ -213,7 +213,7 @@ public class NxAPIServer : MonoBehaviour
 		
 		try
 		{
-			webreq = (System.Net.HttpWebRequest)System.Net.WebRequest.Create(LannoVelConstants.ApiUrl + WWW.EscapeURL("/api/rest/people/@me/@self"));
+			webreq = (System.Net.HttpWebRequest)System.Net.WebRequest.Create(LannoVelConstants.ApiUrl + "api/rest/people/" + WWW.EscapeURL("@me") + "/" + WWW.EscapeURL("@self"));
 			webreq.Method = "GET";
 			// The ticket and game id go in a cookie because a GET carries no form body.
 			webreq.Headers.Add("Cookie", "st=\"" + NxWWW.secureTicket + "\"; g=\"" + LannoVelConstants.GameId + "\"");
