@@ -47,6 +47,11 @@ public class NxDialog : MonoBehaviour
             CloseProgressDialog();
         }
 
+        if (alert != null)
+        {
+            OnAlertOKClick();
+        }
+
         alert = (GameObject)Instantiate(Resources.Load("Prefabs/NxCommon/NxDialogAlert"), Vector3.zero, Quaternion.identity);
         alert.transform.parent = transform;
         alert.transform.localScale = Vector3.one;
