@@ -112,7 +112,7 @@ public class OnlineInitialize : LannoVelInitialize
     {
 		if (selectionActived) {
 			TitlePanel.SelectPanel.gameObject.SetActive (false);
-			selectionActived = true;
+			selectionActived = false;
 		} 
 
         if (CommunicatingPanel.IsActive()) {
