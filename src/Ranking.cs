@@ -115,23 +115,23 @@ public class BaseRankData
 		if (dict.ContainsKey ("ranking") && dict ["ranking"] != null) {
 			rank = int.Parse ((string)dict ["ranking"]);
 		}
-        if (dict.ContainsKey("lv") && dict["lv"] != null) {
+        if (dict.ContainsKey("lv") && dict["lv"] != null && LeaderCard != null) {
             LeaderCard.lv = int.Parse((string)dict["lv"]);
         }
         if (dict.ContainsKey("point") && dict["point"] != null)
         {
             eventPoint = int.Parse(dict["point"].ToString());
         }
-        if (dict.ContainsKey("card_bright") && dict["card_bright"] != null) {
-            LeaderCard.card_bright = float.Parse((string)dict["card_bright"]);
+        if (dict.ContainsKey("card_bright") && dict["card_bright"] != null && LeaderCard != null) {
+            LeaderCard.card_bright = float.Parse((string)dict["card_bright"], System.Globalization.CultureInfo.InvariantCulture);
         }
-        if (dict.ContainsKey("card_bright_bonus") && dict["card_bright_bonus"] != null) {
+        if (dict.ContainsKey("card_bright_bonus") && dict["card_bright_bonus"] != null && LeaderCard != null) {
             LeaderCard.card_bright_bonus = int.Parse((string)dict["card_bright_bonus"]);
         }
-        if (dict.ContainsKey("card_piece") && dict["card_piece"] != null) {
+        if (dict.ContainsKey("card_piece") && dict["card_piece"] != null && LeaderCard != null) {
             LeaderCard.card_piece = int.Parse((string)dict["card_piece"]);
         }
-        if (dict.ContainsKey("exp") && dict["exp"] != null) {
+        if (dict.ContainsKey("exp") && dict["exp"] != null && LeaderCard != null) {
             LeaderCard.exp = int.Parse((string)dict["exp"]);
         }
 }
