@@ -61,9 +61,9 @@ public class RankingPanel : SimpleSingleton<RankingPanel> {
     IEnumerator InitializeWeeklyWithSelf() {
         yield return MonoSingleton<TELDAZAUser>.instance.StartCoroutine(TELDAZAUser.CallAPIRoutine(() => SolriZoerverKJ.GetWeeklyScoreRankingWithSelf(10), (string json) => {
             BaseRank rank = BaseRank.JsonToObject(json);
-            // Only a list with two or more entries is drawn here, unlike the top-ten list which
-            // accepts one; a single entry falls through to the message label.
-            if(rank.list.Count > 1) {
+            // As with the top-ten list, one entry is enough to draw the list; an empty list falls
+            // through to the message label.
+            if(rank.list.Count >= 1) {
                 for (int i = 0; i < rank.list.Count; i++) {
                     var go = Instantiate(RankDataPrefab) as GameObject;
                     PrefabController.SetParent(go, WithSelfGrid);
