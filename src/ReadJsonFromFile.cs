@@ -165,8 +165,8 @@ public class ReadJsonFromFile  {
 		if(DownloadGameData.CardDataUpdate)
 		{
 			TELDAZAUser.Cards.Clear();
-			// GetCardData may read the saved cards instead of downloading again when the flag is
-			// already set.
+			// Resetting the saved flag makes GetCardData download the cards again.
+			PlayerPrefs.SetInt("CARD_DATA_INITIALIZED", 0);
 			GetCardData();
 			
 			DownloadGameData.CardDataUpdate = false;
