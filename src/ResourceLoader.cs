@@ -11,9 +11,10 @@ public static class ResourceLoader
 			{
 				if (material.mainTexture != null)
 				{
-				    // Writes each texture's width back unchanged.
+				    // Re-uploads each readable 2D texture's pixel data to video memory.
 				    width = material.mainTexture.width;
-					material.mainTexture.width = width;
+					var texture2D = material.mainTexture as Texture2D;
+					if (texture2D != null && texture2D.isReadable) texture2D.Apply(false);
 				}
 			}
 		}

@@ -58,7 +58,8 @@ namespace UnityEngine
 		}
 		public Color[] GetPixels() { return (Color[])pixels.Clone(); }
 		public void SetPixel(int x, int y, Color c) { pixels[y * width + x] = c; }
-		public void Apply() { }
+		public bool isReadable { get { return true; } }
+		public void Apply(bool updateMipmaps = true) { }
 	}
 
 	public class Material : Object
