@@ -41,8 +41,8 @@ public class ResultPanel : MonoBehaviour {
             ScoreThreshold = new int[] { TELDAZAUser.SelectQuest.rank_1, TELDAZAUser.SelectQuest.rank_2, TELDAZAUser.SelectQuest.rank_3 };
         }
 
-        BonusGetLabel.text = Localization.Get("CRP_ResultTitle");
-        TitleLabel.text = Localization.Get("CRP_ResultBonusGet");
+        BonusGetLabel.text = Localization.Get("CRP_ResultBonusGet");
+        TitleLabel.text = Localization.Get("CRP_ResultTitle");
 
         BackButton.SetActive(false);
         score = ScoreManager.GetInstance.currentScore;
@@ -135,7 +135,7 @@ public class ResultPanel : MonoBehaviour {
         BonusGetLabel.gameObject.SetActive(true);
         BonusOsaisenTop.SetActive(true);
 
-        StartCoroutine(updateText(BonusOsaisenLabel, TELDAZAUser.SelectQuest.main_reward_count, false));
+        StartCoroutine(updateText(BonusOsaisenLabel, TELDAZAUser.SelectQuest != null ? TELDAZAUser.SelectQuest.main_reward_count : 0, false));
 
         BackButton.SetActive(true);
 
