@@ -56,6 +56,7 @@ public class ScenarioController : MonoBehaviour {
 		else
 		{
 			// With no frames the scene goes straight to stage start.
+			nextStateFlag = true;
 			End();
 		}
 		
