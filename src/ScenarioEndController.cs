@@ -54,6 +54,7 @@ public class ScenarioEndController : MonoBehaviour
         {
             // With no frames there is nothing to show, so control goes straight back to stage
             // select.
+            nextStateFlag = true;
             End();
         }
         // Reset also runs on the empty path, which leaves the label blank and the next marker
