@@ -66,6 +66,7 @@ public class ScoreManager : SimpleSingleton<ScoreManager> {
         SimpleSingleton<Board>.GetInstance.OnSelectionCleared += DestroyIndexUI;
         SimpleSingleton<Board>.GetInstance.OnSelectionValidation += OnValidation;
 		
+		BaseScoreRate = new int[] { 100, 100, 100, 100, 100, 100 };
 		// ゲーム開始時にステータスを取得して設定
 		if( TELDAZAUser.GameDeck != null ) {
 			// Five deck slots map to rate indices 1 to 5. This needs the array length of 6.
