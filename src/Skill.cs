@@ -381,8 +381,8 @@ public class FieldTidying
 	}
   static List<Board.ItemElements> _order = new List<Board.ItemElements>();
   /// <summary>
-  /// Adds the card's element with no duplicate check; only the element overload below skips values
-  /// already present.
+  /// Adds the card's element through the element overload below, which skips values already
+  /// present.
   /// </summary>
   static void _SetCardOrder(BaseCard card)
   {
@@ -393,19 +393,19 @@ public class FieldTidying
     switch (card.getCardType())
     {
       case CardType.Hana:
-        _order.Add(Board.ItemElements.Hana);
+        _SetCardOrder(Board.ItemElements.Hana);
         break;
       case CardType.Machi:
-        _order.Add(Board.ItemElements.Machi);
+        _SetCardOrder(Board.ItemElements.Machi);
         break;
       case CardType.Naru:
-        _order.Add(Board.ItemElements.Naru);
+        _SetCardOrder(Board.ItemElements.Naru);
         break;
       case CardType.Tami:
-        _order.Add(Board.ItemElements.Tami);
+        _SetCardOrder(Board.ItemElements.Tami);
         break;
       case CardType.Yaya:
-        _order.Add(Board.ItemElements.Yaya);
+        _SetCardOrder(Board.ItemElements.Yaya);
         break;
     default:
       break;
