@@ -220,7 +220,7 @@ public class SolriZoerverFP : MonoBehaviour
 		WWWForm form = new WWWForm();
 		Hashtable headers = NxWWW.AddHeaders(form);
 
-		string data = "level="+ level + "&percent=" + percent + 
+		string data = "level="+ level + "&percent=" + percent.ToString(System.Globalization.CultureInfo.InvariantCulture) + 
 					"&attack=" + attack + "&score=" + score + "&best_score=" + best_score +
 					"&animal_slot_1=" + animal_slot_1 + "&animal_slot_2=" + animal_slot_2 + "&animal_slot_3=" + animal_slot_3;
 
@@ -239,10 +239,10 @@ public class SolriZoerverFP : MonoBehaviour
 		
 		Hashtable headers = NxWWW.AddHeaders(form);
 
-		string data = "slot_id=" + slotId + "&user_name=" + userName + 
-			"&area_clear=" + areaClear + "&clear_count=" + clearCount + "&money=" + money + "&time=" + time +
-				"&speed=" + speed + "&attack=" + attack + "&defense=" + defense + "&recovery=" + recovery + 
-					"&life=" + life + "&tax=" + tax + "&tutorial=" + tutorial;
+		string data = "slot_id=" + slotId + "&user_name=" + WWW.EscapeURL(userName) + 
+			"&area_clear=" + areaClear + "&clear_count=" + clearCount + "&money=" + money + "&time=" + time.ToString(System.Globalization.CultureInfo.InvariantCulture) +
+				"&speed=" + speed.ToString(System.Globalization.CultureInfo.InvariantCulture) + "&attack=" + attack.ToString(System.Globalization.CultureInfo.InvariantCulture) + "&defense=" + defense.ToString(System.Globalization.CultureInfo.InvariantCulture) + "&recovery=" + recovery.ToString(System.Globalization.CultureInfo.InvariantCulture) + 
+					"&life=" + life.ToString(System.Globalization.CultureInfo.InvariantCulture) + "&tax=" + tax.ToString(System.Globalization.CultureInfo.InvariantCulture) + "&tutorial=" + tutorial;
 
 		form.AddField("d", SolriZoerver.EncryptRJ256(LannoVelConstants.encryptionKey, LannoVelConstants.ivS, data));
 		
