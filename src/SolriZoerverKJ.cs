@@ -246,9 +246,9 @@ public class SolriZoerverKJ : MonoBehaviour
 	// Message API
 	public static WWW SendMessage(int userID, MessageType type, string title, string message, string attachID, int attachCount)
 	{
-		// The title and message are joined into the string as they are, so any "&" or "=" inside
-		// them changes the parameters the server sees.
-		string p = "user_id=" + userID + "&type=" + (int)type + "&title=" + title + "&message=" + message;
+		// The title and message are URL-escaped before they are joined into the string, so any
+		// "&" or "=" inside them stays part of the value.
+		string p = "user_id=" + userID + "&type=" + (int)type + "&title=" + WWW.EscapeURL(title) + "&message=" + WWW.EscapeURL(message);
 		p += "&attach_id=" + attachID + "&attach_count=" + attachCount;
 		return SolriZoerver.CallGameServerAPI("message/sendMessage.php", p);
 	}
@@ -925,7 +925,7 @@ public class SolriZoerverKJ : MonoBehaviour
 	{
 		// The client version goes out with every support request.
 		string ver = LannoVelConstants.GameCientVersion;
-		string p = "word=" + word + "&ver=" + ver;
+		string p = "word=" + WWW.EscapeURL(word) + "&ver=" + ver;
 		return SolriZoerver.CallGameServerAPI("contact/addSupport.php", p);
 	}
 
@@ -948,7 +948,7 @@ public class SolriZoerverKJ : MonoBehaviour
 	
 	public static WWW SetNickname(string nickname)
 	{
-		string p = "nickname=" + nickname;
+		string p = "nickname=" + WWW.EscapeURL(nickname);
 		return SolriZoerver.CallGameServerAPI("game/setNickname.php", p);
 	}
 

@@ -54,14 +54,14 @@ public class SocialTests
 		{
 			string output = start.Run(Start.ToMyPage + "call MyPageController.ButtonClick Other\nwait 3\ncall OtherMenu2Controller.ContactButtonClick\nwait 3\n" +
 				"call ContactController.ContactButtonClick\nwait 1\nscreen\ncall HYConfirmDialog.ConfirmClicked\nwait 1\n" +
-				"type InputLabel The stamina bar looks full.\ncall ContactController.ContactButtonClick\nwait 2\nscreen\ncall HYConfirmDialog.ConfirmClicked\nwait 1\n" +
+				"type InputLabel The stamina bar & the clock look full.\ncall ContactController.ContactButtonClick\nwait 2\nscreen\ncall HYConfirmDialog.ConfirmClicked\nwait 1\n" +
 				"call ContactController.GetResButtonClick\nwait 3\ntap ResPrefab(Clone)\nwait 2\nscreen", "2026-12-14");
 
 			Assert.Contains("ContentLabel text=\"Contact_Text\"", Start.Screen(output, 0));
 			Assert.Contains("ContentLabel text=\"SUPPORT_SENDOK_CONTENT\"", Start.Screen(output, 1));
 			Assert.Contains("ReplyLabel text=\"Thank you for writing.\\nIt comes back on the next screen.\\n\\n\"", Start.Screen(output, 2));
 			JsonData support = start.Account["data"]["support"];
-			Assert.Equal("The stamina bar looks full.", (string)support[1]["word"]);
+			Assert.Equal("The stamina bar & the clock look full.", (string)support[1]["word"]);
 			Assert.Equal(1, (int)support[0]["read_flg"]);
 		}
 	}
