@@ -5,6 +5,7 @@ using System.Collections;
 public class SoundMaster : MonoSingleton<SoundMaster>
 {
 	AudioSource BGMAudioSource;
+	Coroutine introCoroutine;
 	Dictionary<string, AudioSource> SEDictionary;
 	private static float rSoundVolume;
 
@@ -39,7 +40,17 @@ public class SoundMaster : MonoSingleton<SoundMaster>
 	
 	public static void PlayMusicWithIntro( string introPath, string mainPath )
 	{
-		instance.StartCoroutine( instance.IEPlayMusicWithIntro( introPath, mainPath ) );
+		instance.stopIntroCoroutine();
+		instance.introCoroutine = instance.StartCoroutine( instance.IEPlayMusicWithIntro( introPath, mainPath ) );
+	}
+
+	private void stopIntroCoroutine()
+	{
+		if( introCoroutine != null )
+		{
+			StopCoroutine( introCoroutine );
+			introCoroutine = null;
+		}
 	}
 	
 	/// <summary>
@@ -69,6 +80,7 @@ public class SoundMaster : MonoSingleton<SoundMaster>
 	
 	private void playMusic( string path, bool loop )
 	{
+		stopIntroCoroutine();
 		var clip = AssetLoader.LoadAsset(path, true) as AudioClip; 
 		
 		BGMAudioSource.clip = clip;
@@ -88,6 +100,7 @@ public class SoundMaster : MonoSingleton<SoundMaster>
 	
 	private void stopMusic()
 	{
+		stopIntroCoroutine();
 		BGMAudioSource.Stop();
 		BGMAudioSource.clip = null;
 	}
