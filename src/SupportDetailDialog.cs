@@ -45,7 +45,7 @@ public class SupportDetailDialog : MonoBehaviour
         EventDelegate.Add(Tweener.onFinished, () =>
         {
             BlackFade.SetActive(false);
-        });
+        }, true);
         Tweener.PlayReverse();
     }
 }
