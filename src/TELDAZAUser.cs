@@ -869,6 +869,10 @@ public class TELDAZAUser : MonoSingleton<TELDAZAUser> {
         int lv = startlv;
         int acc = 0;
         Dictionary<string, string> dict = new List<Dictionary<string, string>>(CardExps.Values).Find(ce => ce["lv"] == (lv + 1).ToString() && ce["rare"] == rare.ToString());
+        if (dict == null)
+        {
+            return lv;
+        }
         if (lv < CardExps.Count)
         {
             acc = int.Parse(dict["accum_exp"]);
@@ -953,14 +957,14 @@ public class TELDAZAUser : MonoSingleton<TELDAZAUser> {
 
     /// <summary>
     /// E.g. accum_exp 0, 100, 250 for levels 1 to 3: exp 50 first falls below level 2's 100 and
-    /// returns 1; exp 120 finishes the loop and returns 2.
+    /// returns 1; exp 120 returns 2; exp 250 finishes the loop and returns 3.
     /// </summary>
     public static int GetLvlForExp(int exp)
     {
         int lvl = 1;
 
         lvl = 1;
-        for (; lvl < PlayerExps.Count; ++lvl)
+        for (; lvl <= PlayerExps.Count; ++lvl)
         {
             if (exp < int.Parse(PlayerExps["" + lvl]["accum_exp"].ToString()))
             {
