@@ -131,7 +131,7 @@ public class TextPromptController : SimpleSingleton<TextPromptController>
       return;
     // The speed is in local units per second. The default of 1 moves the text one unit per second.
     this.textObj.TextTransform.localPosition += Vector3.left * this.TextSpeed * Time.deltaTime;
-    if ((double) this.getEndXPositionOfText(this.textObj) >= (double) this.getEndPosition().x)
+    if ((double) this.getEndXPositionOfText(this.textObj) + (double) this.SpaceBetweenTexts >= (double) this.getEndPosition().x)
       return;
     this.stopText(this.textObj);
   }
