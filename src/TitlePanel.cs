@@ -15,11 +15,11 @@ public class TitlePanel : MonoBehaviour
     public System.Action UserTranferButtonClicked;
 
     /// <summary>
-    /// The Tap-to-Start button is set active and clickable here whatever the flag passed.
+    /// The Tap-to-Start button is set active and clickable here.
     /// </summary>
     void Awake()
     {
-        ShowTapToStart(false);
+        ShowTapToStart(true);
     }
 
     void Start()
@@ -77,7 +77,7 @@ public class TitlePanel : MonoBehaviour
     }
     public void ShowTapToStart(bool flag)
     {
-        TapStartButton.gameObject.SetActive(true);
-        TapStartButton.GetComponent<BoxCollider>().enabled = true;
+        TapStartButton.gameObject.SetActive(flag);
+        TapStartButton.GetComponent<BoxCollider>().enabled = flag;
     }
 }
