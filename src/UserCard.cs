@@ -184,6 +184,10 @@ public class UserCard : MonoBehaviour
 
             if (card != null)
             {
+                if (IconAll != null)
+                {
+                    IconAll.gameObject.SetActive(true);
+                }
                 switch (card.getCardType())
                 {
                     case CardType.Naru:
@@ -225,8 +229,7 @@ public class UserCard : MonoBehaviour
             {
                 if (IconAll != null)
                 {
-                    // Only hidden here; assigning a card later sets mainTexture but does not
-                    // reactivate the object.
+                    // Hidden here; assigning a card later reactivates the object.
                     IconAll.gameObject.SetActive(false);
                 }
                 if (Bs != null)
@@ -305,7 +308,10 @@ public class UserCard : MonoBehaviour
                 if ((CheckChanged != null) && (prevvalue != value))
                 {
                     CheckChanged(true);
-                    card.isselected = true;
+                    if (card != null)
+                    {
+                        card.isselected = true;
+                    }
                 }
             }
         }
