@@ -36,7 +36,7 @@ public class TextPromptController : SimpleSingleton<TextPromptController>
 
   private Vector3 getStartPosition()
   {
-    Vector3 localPosition = ((Component) this.PromptPanel).transform.localPosition;
+    Vector3 localPosition = this.PromptPanel.transform.localPosition;
     localPosition.x += this.PromptPanel.width / 2f;
     localPosition.y = -4f;
     return localPosition;
@@ -44,7 +44,7 @@ public class TextPromptController : SimpleSingleton<TextPromptController>
 
   private Vector3 getEndPosition()
   {
-    Vector3 localPosition = ((Component) this.PromptPanel).transform.localPosition;
+    Vector3 localPosition = this.PromptPanel.transform.localPosition;
     localPosition.x -= this.PromptPanel.width / 2f;
     localPosition.y = -4f;
     return localPosition;
@@ -127,7 +127,7 @@ public class TextPromptController : SimpleSingleton<TextPromptController>
 
   private void updateRunningTexts()
   {
-    if (this.textObj == null || (Object) this.textObj.Text == (Object) null || !this.textObj.Text.activeSelf)
+    if (this.textObj == null || this.textObj.Text == null || !this.textObj.Text.activeSelf)
       return;
     // The speed is in local units per second. The default of 1 moves the text one unit per second.
     this.textObj.TextTransform.localPosition += Vector3.left * this.TextSpeed * Time.deltaTime;
