@@ -15,12 +15,13 @@ public class BaseBonus
 	
 	public override string ToString()
 	{
-		return string.Format(Localization.Get("LoginBonus_string"), Item.title, count);
+		return string.Format(Localization.Get("LoginBonus_string"), Item != null ? Item.title : Card != null ? Card.name_jp : string.Empty, count);
 	}
 	
 	/// <summary>
-	/// Item stays unset for ids starting with "cr_" or any other prefix, so ToString only works for
-	/// "it_" and "is_" bonuses; SpriteName stays empty when no prefix matches.
+	/// Item stays unset for ids starting with "cr_" or any other prefix, so ToString names a "cr_"
+	/// bonus by its card and leaves the name empty for another prefix; SpriteName stays empty when
+	/// no prefix matches.
 	/// </summary>
 	public static BaseBonus JsonToObject(string json)
 	{

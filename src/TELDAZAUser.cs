@@ -1324,7 +1324,11 @@ public class TELDAZAUser : MonoSingleton<TELDAZAUser> {
     {
         yield return MonoSingleton<TELDAZAUser>.instance.StartCoroutine(CallAPIRoutine(() => SolriZoerverKJ.GetQuestDetails(quest.quest_id), (json) =>
         {
-            quest = BaseQuest.JsonToObject(json);
+            BaseQuest fetched = BaseQuest.JsonToObject(json);
+            foreach (System.Reflection.FieldInfo field in typeof(BaseQuest).GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance))
+            {
+                field.SetValue(quest, field.GetValue(fetched));
+            }
         }, true));
     }
 

@@ -42,6 +42,16 @@ public class ParsingTests : LoopTest
 	}
 
 	[Fact]
+	public void ALoginBonusThatGivesACardHasItsText()
+	{
+		// The days go as JSON texts, as the server sends them.
+		string day = "\"{\\\"day\\\":1,\\\"item_id\\\":\\\"cr_000001\\\",\\\"count\\\":1}\"";
+		BaseLoginBonus bonus = BaseLoginBonus.JsonToObject("{\"result\":true,\"entry\":{\"sheet_today\":1,\"sheet\":[" + day + "],\"sum\":[" + day + "]}}");
+
+		Assert.Equal("LoginBonus_string", bonus.sum[0].ToString());
+	}
+
+	[Fact]
 	public void TopicsThatAreNotJsonGiveNoList()
 	{
 		Assert.Null(BaseTopic.JsonToObject("<html>502</html>"));

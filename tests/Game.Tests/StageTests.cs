@@ -75,3 +75,18 @@ public class StageButtonTests : LoopTest
 		Assert.False(top.backMonthButton.activeSelf);
 	}
 }
+
+public class StageRuleTests : InProcessStart
+{
+	[Fact]
+	public void AQuestsDetailsFromTheServerFillTheQuestAskedFor()
+	{
+		Run(Start.SignUp("Hanako").Split('\n'));
+		var quest = new BaseQuest { quest_id = "qt_100101" };
+		MonoSingleton<TELDAZAUser>.instance.StartCoroutine(TELDAZAUser.GetQuestDetailsRoutine(quest));
+		Run("wait 1");
+
+		Assert.Equal("First sparks", quest.title);
+		Assert.Equal(6000, quest.rank_3);
+	}
+}
